@@ -1,0 +1,48 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class dragObject : MonoBehaviour
+{
+    public IEnumerator DragObject(float distance)
+    {
+        Camera mainCamera = this.FindCamera();
+        // Runs once per frame and stops when the left button is released.
+        while (Input.GetMouseButton(0))
+        {
+            Ray ray = mainCamera.ScreenPointToRay(Input.mousePosition);
+            this.transform.position = ray.GetPoint(distance);
+            yield return null;
+        }
+    }
+
+    public Camera FindCamera()
+    {
+        return (base.camera == null) ? Camera.main : base.camera;
+    }
+
+    public void Main()
+    {
+    }
+
+    public void Start()
+    {
+    }
+
+    public void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            Camera camera = this.FindCamera();
+            RaycastHit hitInfo = new RaycastHit();
+            // Only hits within 100 units start a drag.
+            if (Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hitInfo, 100f))
+            {
+                // The hit distance is passed so the coroutine keeps the object that far from the
+                // camera.
+                base.StartCoroutine("DragObject", hitInfo.distance);
+            }
+        }
+    }
+}
