@@ -1,0 +1,4 @@
+using Xunit;
+
+// The engine stand-in is static: tests run one at a time, each booting a fresh engine through Host.Boot.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
