@@ -62,6 +62,8 @@ public class ColormenuBrowser : MonoBehaviour
 		// cast.
 		sw = Screen.width;
 		sh = Screen.height;
+		mat1 = renderer.materials;
+		m1 = mat1.Length;
 		UnityScript.Lang.Array tmpArr = new UnityScript.Lang.Array();
 		string[] arr1 = new string[] {"010", "019", "020", "021", "022", "023", "025", "026", "030", "031"};
 		n = 5;

@@ -250,7 +250,7 @@ public IEnumerator init() {
 	// auto-toggle in OnGUI.
 	if (autosave||!ifl) {
 		ifl=true;
-		yield return null;
+		yield return StartCoroutine(GetPreferences(Application.loadedLevel));
 	}
 	for (int s31=0; s31<selectableObjects.Length; s31++)
 			{	
@@ -325,7 +325,7 @@ rotator_script=GameObject.Find("rotator").GetComponent<ObjectRotator>();
 			 hscript.floorpalette=floorpalette;
 			 hscript.wallpalette=wallpalette;
 			 hscript.lang=lang;
-			 hscript.init();
+			 hscript.StartCoroutine(hscript.init());
 			}
 	Preferences=new List<string>();
 	// Level 1 skips init on its first load only; iaf makes every later load run it.

@@ -214,7 +214,6 @@ public class XmlReadWrite : MonoBehaviour
                                 // position is kept.
                                 childBanner.transform.position = childCoordinates;
                                 childBanner.transform.localScale = new Vector3(width_child * scaleX, 1, depth_child * scaleZ);
-                                childBanner.transform.localEulerAngles = Vector3.zero;
 
                                 bannerScript childBannerScript = (bannerScript)childBanner.GetComponentInChildren(typeof(bannerScript));
                                 childBannerScript.listName = childBannerName;

@@ -72,6 +72,7 @@ public class bannerEdge : MonoBehaviour
                 // that recreateFromXml parses.
                 tr.name = "Banner_" + (tr.lossyScale.z / 5 ).ToString("0.000") + "x" + (tr.lossyScale.x / 5).ToString("0.000");
                 dS.updateItemList(tr.name, tr.name);
+                lastBanner.GetComponentInChildren<bannerScript>().listName = tr.name;
                 dS.countItems(tr.gameObject);
                 lastBanner.GetComponentInChildren<bannerScript>().length += b_script.length;
                 lastBanner.GetComponentInChildren<bannerScript>().addParent(this);

@@ -43,7 +43,7 @@ public class bannerScript : MonoBehaviour {
 	/// Mirrors OnMouseDown/Enter/Exit for the back side, which forwards mouse events as strings;
 	/// here the picked image goes to the back material (texInd 1).
 	/// </summary>
-	void backSideMsg(string msg){
+	public void backSideMsg(string msg){
 		
 	if (registered && !dragMode)
 	switch (msg){
@@ -146,7 +146,7 @@ public class bannerScript : MonoBehaviour {
 	/// In delete mode hover shows the delete material; otherwise the ghost material is used and
 	/// colliders are switched off so a ghost does not catch raycasts.
 	/// </summary>
-	void ghost(){
+	public void ghost(){
 		foreach(Renderer ren in new Renderer[]{renderer,backSide.renderer}){
 			ren.material = (!deleteMode)? ghostmaterial : deletematerial;	
 		}
@@ -167,7 +167,7 @@ public class bannerScript : MonoBehaviour {
 	}
 	
 	
-	void normal(){
+	public void normal(){
 		gameObject.renderer.material = Mats[0];
 		backSide.renderer.material = Mats[1];
 		
@@ -279,7 +279,7 @@ public class bannerScript : MonoBehaviour {
 	/// Like OpenFile but the face comes from ind, so a saved path can be applied without a file
 	/// window.
 	/// </summary>
-	IEnumerator setTexture(string customfilepath, int ind){
+	public IEnumerator setTexture(string customfilepath, int ind){
 	
 			var scustomImgWWWs508 = new WWW("file://" + customfilepath);			
 			yield return scustomImgWWWs508;

@@ -155,7 +155,7 @@ public class builtupAreaSetup : MonoBehaviour {
 			
 		}
 		if (axis=="z"){
-			if (((orientation<0) && (pos.z<= protectedBounds.min.z)) || ((orientation>0)&&(pos.z>=protectedBounds.max.z))){
+			if (((orientation>0) && (pos.z<= protectedBounds.min.z)) || ((orientation<0)&&(pos.z>=protectedBounds.max.z))){
 				pos.z = 15.0f/1000.0f*Mathf.Round(pos.z*1000.0f/15.0f);
 				Vector3 pos3 = go.transform.position;
 				pos3.z = pos.z;

@@ -374,6 +374,7 @@ public class drawStand : MonoBehaviour {
 		foreach (Transform _child in standContainer.transform) {
 			UnityEngine.Object.Destroy(_child.gameObject);
 		}
+		standContainer.transform.DetachChildren();
 
 		sel_setup = -1;
 		n = 4;

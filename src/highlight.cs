@@ -132,10 +132,10 @@ public partial class highlight : MonoBehaviour
 			this.Textures = (Texture[])array.ToBuiltin(typeof(Texture));
 			this.Materials = (Material[])array2.ToBuiltin(typeof(Material));
 			this.MatInd = (int[])array3.ToBuiltin(typeof(int));
+			this.nb = this.Textures.Length;
 			this.dragWindowRect = new Rect(60f, 60f, 240f, (float)(80 + this.nb * 100));
 			this.texturesRect = new Rect(20f, 30f, 200f, (float)(100 * this.nb));
 			this.paletteRect = new Rect(0f, 0f, 0f, 0f);
-			this.nb = this.Textures.Length;
 			// A lone texture is preselected, because DoMyWindow then reads index sb without any
 			// click.
 			if (this.nb == 1)
@@ -283,6 +283,19 @@ public partial class highlight : MonoBehaviour
 		GUI.EndScrollView();
 	}
 
+	/// <summary>
+	/// Reads the renderer's materials for assortTextures: originalMaterials, their count n and the
+	/// unit tiling are all set before the first yield, so OnEnable's assortTextures right after the
+	/// start can use them.
+	/// </summary>
+	public virtual System.Collections.IEnumerator init()
+	{
+		this.originalMaterials = base.renderer.materials;
+		this.n = this.originalMaterials.Length;
+		this.unitaryTextureScale = new Vector2(1f, 1f);
+		yield return null;
+	}
+
 	public virtual void Main()
 	{
 	}
@@ -297,8 +310,22 @@ public partial class highlight : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// While selected: the texture window and, in modes 1 and 2, the floor or wall palette at the
+	/// window's right edge, as high as the window.
+	/// </summary>
 	public virtual void OnGUI()
 	{
+		if (this.selected)
+		{
+			GUI.skin = this.skin1;
+			this.dragWindowRect = GUI.Window(1, this.dragWindowRect, this.DoMyWindow, this.textures_on[this.lang] + base.name);
+			if (this.mode == 1 || this.mode == 2)
+			{
+				this.paletteRect = new Rect(this.dragWindowRect.xMax, this.dragWindowRect.y, 80f, this.dragWindowRect.height);
+				this.doPalette(this.mode == 1 ? this.floorSelector : this.wallSelector);
+			}
+		}
 	}
 
 	/// <summary>

@@ -73,6 +73,7 @@ public class lampRack : MonoBehaviour {
 			manipulate manipulate_script=(manipulate)clonedObject.GetComponentInChildren(typeof(manipulate));
 			// The new lamp starts as a ghost and is destroyed unless it is placed within the ghost
 			// timeout.
+			manipulate_script.init();
 			manipulate_script.ghost();
 		}	
 	}

@@ -319,6 +319,7 @@ public class manipulate : MonoBehaviour {
 						clonedObject.transform.parent=standContainer.transform;
 						// Устанавливаем параметры для ghostmode чтобы можно было тут же продолжить перемещение и разместить
 						manipulate manipulate_script=(manipulate)clonedObject.GetComponentInChildren(typeof(manipulate));
+						manipulate_script.init();
 						manipulate_script.ghost();
 					}
 
@@ -403,8 +404,8 @@ public class manipulate : MonoBehaviour {
 					}
 				}
 			}
-			m_over=true;
 		}
+		m_over=true;
 	}
 	
 	public void OnTriggerEnter(Collider other) {

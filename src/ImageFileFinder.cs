@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 
 [System.Serializable] 
-public class UniFileBrowser : MonoBehaviour
+public class ImageFileFinder : MonoBehaviour
 {
 	public Rect defaultFileWindowRect = new Rect(400,150,500,600);
 	public int fileWindowID = 50, messageWindowID = 51; 
@@ -18,6 +18,8 @@ public class UniFileBrowser : MonoBehaviour
 	public string addedExtension;
 	public GUISkin guiSkin;
 	public Texture folderIcon, fileIcon, driveIcon, windowTab;
+	// True from ShowFileWindow until CloseFileWindow, so callers can refuse a second window.
+	public static bool isWindowOpened;
 	
 	string button1Text, button2Text;
 	string filePath, fileName = string.Empty;
@@ -98,6 +100,8 @@ public class UniFileBrowser : MonoBehaviour
 				filePath += string.Empty + pathChar;
 		}
 		selectedPath = -1;
+		// Shows the new folder's content and path list.
+		GetCurrentFileInfo();
 	}
 
 	public void CloseFileWindow()
@@ -106,7 +110,7 @@ public class UniFileBrowser : MonoBehaviour
 		// its window.
 		if (!showMessageWindow)
 		{
-			fileWindowOpen = false;
+			fileWindowOpen = isWindowOpened = false;
 			selectedFileNumber = oldSelectedFileNumber = -1;
 			fileName = string.Empty;
 			objectToSendTo.SendMessage("FileWindowClosed", SendMessageOptions.DontRequireReceiver);
@@ -394,6 +398,68 @@ public class UniFileBrowser : MonoBehaviour
 	
 	void GetCurrentFileInfo()
 	{
+		// The lists are made new first, so an unreadable folder leaves them empty, not stale.
+		dirList = new List<string>();
+		fileList = new List<string>();
+		numberOfVolumes = 0;
+		try
+		{
+			// Volumes come first: drives on Windows, the entries of /Volumes elsewhere.
+			if (showVolumes && (windowsSystem || Directory.Exists("/Volumes")))
+			{
+				foreach (string v in windowsSystem ? Directory.GetLogicalDrives() : Directory.GetDirectories("/Volumes"))
+					dirList.Add(windowsSystem ? v.TrimEnd(pathChar) : Path.GetFileName(v));
+				numberOfVolumes = dirList.Count;
+			}
+			string[] dirs = Directory.GetDirectories(filePath), files = showFiles ? Directory.GetFiles(filePath) : new string[0];
+			System.Array.Sort(dirs, System.StringComparer.OrdinalIgnoreCase);
+			System.Array.Sort(files, System.StringComparer.OrdinalIgnoreCase);
+			foreach (string d in dirs)
+			{
+				string name = Path.GetFileName(d);
+				if (showHiddenOSXFiles || !name.StartsWith("."))
+					dirList.Add(name);
+			}
+			foreach (string f in files)
+			{
+				string name = Path.GetFileName(f);
+				if (!showHiddenOSXFiles && name.StartsWith("."))
+					continue;
+				// Setup writes the extensions as "*.jpg" and Awake as ".jpg"; both match the end
+				// of the name.
+				bool keep = !filterFiles;
+				for (int i = 0; !keep && i < filterFileExtensions.Length; i++)
+					keep = name.ToLower().EndsWith(filterFileExtensions[i].TrimStart('*').ToLower());
+				if (keep)
+					fileList.Add(name);
+			}
+		}
+		catch (System.Exception e)
+		{
+			HandleError(e.Message);
+			dirList.Clear();
+			fileList.Clear();
+			numberOfVolumes = 0;
+			return;
+		}
+		fileDisplayList = new GUIContent[dirList.Count + fileList.Count];
+		for (int i = 0; i < dirList.Count; i++)
+			fileDisplayList[i] = new GUIContent(dirList[i], i < numberOfVolumes ? driveIcon : folderIcon);
+		for (int i = 0; i < fileList.Count; i++)
+			fileDisplayList[dirList.Count + i] = new GUIContent(fileList[i], fileIcon);
+		// pathList runs from the current folder at index 0 to the root at the end; on Unix the
+		// root entry is the separator itself.
+		List<GUIContent> parts = new List<GUIContent>();
+		foreach (string part in filePath.Split(pathChar))
+		{
+			if (part != string.Empty)
+				parts.Insert(0, new GUIContent(part));
+		}
+		if (!windowsSystem)
+			parts.Add(new GUIContent(pathChar.ToString()));
+		pathList = parts.ToArray();
+		// The old selection indexed the old lists.
+		selectedFileNumber = oldSelectedFileNumber = -1;
 	}
 	
 	public Rect GetFileWindowRect()
@@ -485,6 +551,10 @@ public class UniFileBrowser : MonoBehaviour
 				handleClicked = false;
 			}
 		}
+		if (fileWindowOpen)
+			fileWindowRect = GUI.Window(fileWindowID, fileWindowRect, delegate { DrawFileWindow(); }, windowTitle);
+		if (showMessageWindow)
+			GUI.Window(messageWindowID, messageWindowRect, delegate { MessageWindow(); }, messageWindowTitle, messageWindowStyle);
 		GUI.skin = saveSkin;
 	}
 	
@@ -660,7 +730,7 @@ public class UniFileBrowser : MonoBehaviour
 		objectToSendTo = go;
 	}
 	
-	public void SetPath(string thisPath)
+	public void setPath(string thisPath)
 	{
 		filePath = thisPath;
 		// The separator is appended before any slash replacement.
@@ -716,7 +786,7 @@ public class UniFileBrowser : MonoBehaviour
 	{
 		GetCurrentFileInfo ();
 		windowTitle = fileWindowTitles [(int)fileType];
-		fileWindowOpen = true;
+		fileWindowOpen = isWindowOpened = true;
 		// Enabling the component starts OnGUI.
 		enabled = true;
 	}
