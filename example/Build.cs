@@ -47,7 +47,7 @@ public static class Build
 		return go;
 	}
 
-	public static Mesh CubeMesh()
+	static Mesh CubeMesh()
 	{
 		Mesh m = new Mesh();
 		Vector3[] v = new Vector3[8];
@@ -58,7 +58,7 @@ public static class Build
 		return m;
 	}
 
-	public static Mesh QuadMesh()
+	static Mesh QuadMesh()
 	{
 		Mesh m = new Mesh();
 		m.vertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0) };

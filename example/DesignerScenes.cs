@@ -35,7 +35,7 @@ public static class DesignerScenes
 		lang.langTexture = Build.Blank("langTexture", 140, 18);
 		GameObject pivot = Build.Obj("pivot", manager.transform, new Vector3(0, 2, 0));
 		Build.Add<introAnim>(pivot).skin1 = skin;
-		GameObject cam = Build.Cam("Main Camera", new Vector3(0, 15, 28), pivot.transform.position).gameObject;
+		GameObject cam = Build.Cam("Main Camera", new Vector3(0, 22, 24), pivot.transform.position).gameObject;
 		Cameraorbit orbit = Build.Add<Cameraorbit>(cam);
 		orbit.target = pivot.transform;
 		orbit.dragControl = true;
@@ -89,7 +89,8 @@ public static class DesignerScenes
 		ds.heightcube = height;
 		// Parts may be set anywhere on a 20 m floor; areaBounds tells which lie outside the area.
 		ds.drawingLimits = new Bounds(Vector3.zero, new Vector3(100, 0, 100));
-		ds.lastSelection = new int[] { -1, 0, 1, 0, 0, 1 };
+		ds.lastSelection = new int[] { -1, 0, 1, 0, 0, 1 };   // no tool yet, the menu's first choices
+		// placeholder art of the menus and messages
 		foreach (string t in "cross delKey dragArea equipSelection extrasSelection feetSelection hand mainSelection print separator warning tools".Split(' '))
 			typeof(drawStand).GetField(t + "Texture").SetValue(ds, Build.Blank(t));
 		ds.setupsTexture = Build.Blank("setups", 560, 700);
@@ -108,7 +109,7 @@ public static class DesignerScenes
 		Build.Add<CloseWinScript>(plane).dS = ds;
 
 		// Where the intro brings the camera; the file window and XML; the colour setup the intro holds back.
-		Build.Obj("viewPoint", null, new Vector3(0, 15, 28));
+		Build.Obj("viewPoint", null, new Vector3(0, 22, 24));
 		GameObject io = Build.Obj("FileIO");
 		Build.Add<XmlReadWrite>(io).skin1 = skin;
 		ImageFileFinder files = Build.Add<ImageFileFinder>(io);
@@ -124,7 +125,7 @@ public static class DesignerScenes
 		colors.skin1 = skin;
 		colors.colorPicker = Build.Blank("colorPicker", 230, 86);
 		// The ground around the area, just under the floor: dragCam pans on it, a click on it clears the selection.
-		Build.Add<ClearSelectionListOnClick>(Build.Quad("DragPlane", null, new Vector3(0, -0.3f, 0), new Vector3(400, 1, 400), "ground"));
+		Build.Add<ClearSelectionListOnClick>(Box("DragPlane", null, new Vector3(0, -0.3f, 0), Vector3.zero, new Vector3(-200, 0, -200), new Vector3(200, 0, 200), true, true, "ground"));
 	}
 
 	// A box from min to max in its own space (flat when they share a coordinate); without hit it has no
@@ -147,15 +148,13 @@ public static class DesignerScenes
 	}
 
 	// A part: the root with itemManager and the "model" child at `at` with manipulate, its box (min to max) a
-	// trigger. With rim >= 0 the root has a box of its own, off at first, that manipulate.approve shows on parts
-	// the user sets: flat (the rotator that itemManager turns the part with: a plate under the model, rim wider on
-	// both sides) or, with flat false, around the model.
-	static GameObject Item(string name, int elem, float length, string title, Vector3 at, Vector3 min, Vector3 max, float rim = -1, bool flat = true)
+	// trigger. With rim >= 0 the root has a flat box of its own at its pivot's level, as long as the model and
+	// wider by rim on both sides, off at first: the rotator that manipulate.approve shows on parts the user sets
+	// and that itemManager turns the part with (on the connector, connectorManager's box).
+	static GameObject Item(string name, int elem, float length, string title, Vector3 at, Vector3 min, Vector3 max, float rim = -1)
 	{
-		Vector3 r = new Vector3(rim, rim, rim);
 		GameObject root = rim < 0 ? Build.Obj(name) : Box(name, null, Vector3.zero, Vector3.zero,
-			flat ? new Vector3(at.x + min.x - rim, 0, at.z + min.z) : at + min - r,
-			flat ? new Vector3(at.x + max.x + rim, 0.01f, at.z + max.z) : at + max + r, true, false, "rotator");
+			new Vector3(at.x + min.x - rim, 0, at.z + min.z), new Vector3(at.x + max.x + rim, 0.01f, at.z + max.z), true, false, "rotator");
 		GameObject model = Box("model", root.transform, at, Vector3.zero, min, max, true, true, name);
 		model.collider.isTrigger = true;
 		manipulate m = model.AddComponent<manipulate>();
@@ -214,7 +213,8 @@ public static class DesignerScenes
 	}
 
 	// Feet (elem_ind 100) go under a section's end turned 90 about x: their z points down, from just under the
-	// section to the floor; the "Foot" plate at the bottom is what drawStand.moveStand gathers.
+	// section to the floor; the "Foot" plate at the bottom is what drawStand.moveStand gathers. Their length (what
+	// connectNew keeps free below a section) is less than the 0.27 drop to the floor less its 0.074 allowance.
 	static GameObject Foot(string name, float w, float d, string title)
 	{
 		Vector3 min = new Vector3(-w / 2, (P - d) / 2, G), max = new Vector3(w / 2, (P + d) / 2, 0.265f);
@@ -232,7 +232,7 @@ public static class DesignerScenes
 		return Build.Prefab(a.gameObject);
 	}
 
-	// Reception counters (elem_ind 103, turned in 15 degree steps): 50 cm deep, 1 m high, on the floor.
+	// Reception counters (elem_ind 103, turned in 15 degree steps): 50 cm deep, about 1 m high, on the floor.
 	static GameObject Rec(string name, float w, string title)
 	{
 		return Build.Prefab(Item(name, 103, w, title, Vector3.zero, new Vector3(-w / 2, -0.265f, -1.25f), new Vector3(w / 2, 5, 1.25f), 0.15f));
@@ -265,11 +265,12 @@ public static class DesignerScenes
 		return Build.Prefab(l);
 	}
 
-	// The connector: a clamp (connectorManager's content) with the box around it that shows when it is deleted.
+	// The connector: a clamp (connectorManager's content) and, through its middle, connectorManager's flat box
+	// (shown while the clamp is about to be deleted).
 	static GameObject Connector()
 	{
-		Vector3 min = new Vector3(-0.15f, -0.15f, G), max = new Vector3(0.15f, 0.15f, 0.3f);
-		GameObject c = Item("connector", 10, 0.3f, "connector", Vector3.zero, min, max, 0.02f, false);
+		Vector3 min = new Vector3(-0.25f, -0.25f, G), max = new Vector3(0.25f, 0.25f, 0.55f);
+		GameObject c = Item("connector", 10, 0.55f, "connector", Vector3.zero, min, max, 0.1f);
 		connectorManager cm = c.AddComponent<connectorManager>();
 		cm.contentObject = Box("clamp", c.transform, Vector3.zero, Vector3.zero, min, max, false, true, "clamp");
 		cm.elem_ind = 10;

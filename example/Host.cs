@@ -26,6 +26,8 @@ public static class Host
 		Engine.Reset();
 		folder = Path.GetFullPath(folder ?? ".");
 		Directory.CreateDirectory(folder);
+		// the player's data folder, as shipped, holds the screenshots folder that the designer saves into
+		Directory.CreateDirectory(Path.Combine(folder, "screenshots"));
 		Application.dataPath = folder;
 		Application.persistentDataPath = folder;
 		// the sandbox's scripts are editor tests (snapShot writes its file only in the editor)
@@ -52,12 +54,20 @@ public static class Host
 		case "hold": case "release": Input.SetKey(Key(rest), cmd == "hold"); break;
 		case "type": Input.AddTyped(rest.Replace("\\b", "\b")); Engine.Step(1); break;
 		case "axis": Input.SetAxis(rest.Substring(0, rest.LastIndexOf(' ')), F(a[a.Length - 1])); break;
-		case "send": a = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries); Send(a[0], a[1], a.Length > 2 ? a[2] : null); break;
+		case "send": case "broadcast": a = Words(rest); Send(a[0], a[1], a.Length > 2 ? a[2] : null, cmd == "broadcast"); break;
 		case "level": Application.LoadLevel(int.Parse(a[0])); Engine.Step(1); break;
 		case "quit": Application.Quit(); Engine.Step(1); break;
 		case "show": Show(); break;
 		default: Console.WriteLine("unknown command: " + line); break;
 		}
+	}
+
+	// OBJECT METHOD [ARG]: a name with spaces is written in quotes ("Main Camera").
+	static string[] Words(string s)
+	{
+		if (!s.StartsWith("\"")) return s.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		int q = s.IndexOf('"', 1);
+		return new[] { s.Substring(1, q - 1) }.Concat(s.Substring(q + 1).Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries)).ToArray();
 	}
 
 	static float F(string s) { return float.Parse(s, inv); }
@@ -90,9 +100,10 @@ public static class Host
 		Click(r.Value.x + r.Value.width / 2, Screen.height - (r.Value.y + r.Value.height / 2), 0);
 	}
 
-	// As a web page's SendMessage; the argument takes the type of the receiving method's parameter
-	// (a number, a string; a Color written r,g,b[,a]). A method that returns a value has it printed.
-	static void Send(string obj, string method, string arg)
+	// As a web page's SendMessage (or BroadcastMessage to the object's hierarchy); the argument takes
+	// the type of the receiving method's parameter (a number, a string; a Color written r,g,b[,a]; an
+	// int[] written a,b,c). A method that returns a value has it printed.
+	static void Send(string obj, string method, string arg, bool broadcast = false)
 	{
 		GameObject go = GameObject.Find(obj);
 		if (go == null) { Console.WriteLine("no object " + obj); return; }
@@ -104,6 +115,7 @@ public static class Host
 		object value = arg == null ? null : Convert(arg, m?.GetParameters()[0].ParameterType);
 		if (m != null && m.ReturnType != typeof(void) && !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			Console.WriteLine(obj + "." + method + " -> " + m.Invoke(target, arg == null ? null : new[] { value }));
+		else if (broadcast) go.BroadcastMessage(method, value, SendMessageOptions.DontRequireReceiver);
 		else if (arg == null) go.SendMessage(method);
 		else go.SendMessage(method, value);
 	}
@@ -111,6 +123,8 @@ public static class Host
 	static object Convert(string s, Type t)
 	{
 		if (t == typeof(string)) return s;
+		if (t == typeof(int[]) || t == null && s.Contains(',') && s.Split(',').All(x => int.TryParse(x, out _)))
+			return s.Split(',').Select(int.Parse).ToArray();
 		if (t == typeof(Color)) {
 			float[] c = s.Split(',').Select(F).ToArray();
 			return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1);
@@ -149,7 +163,7 @@ public static class Host
 			if (c is MeshFilter mf && mf.sharedMesh != null) s += "[" + mf.sharedMesh.vertices.Length + "v " + V(mf.sharedMesh.bounds.size) + "]";
 			if (c is Renderer r)
 				s += "[" + string.Join(" ", r.sharedMaterials.Select(m => m == null ? "-" : m.name + ":" + (m.mainTexture != null ? m.mainTexture.name : "-")
-					+ (m.color != Color.white ? "#" + N(m.color.r) + "," + N(m.color.g) + "," + N(m.color.b) : ""))) + "]";
+					+ (m.color != Color.white ? "#" + N(m.color.r) + "," + N(m.color.g) + "," + N(m.color.b) + "," + N(m.color.a) : ""))) + "]";
 		}
 		Console.WriteLine(s);
 		foreach (Transform ch in t) Tree(ch, indent + "  ");

@@ -135,11 +135,16 @@ public class introAnim : MonoBehaviour
 			this.mc.camera.backgroundColor = Color.white;
 			this.vp = GameObject.Find("viewPoint");
 			this.mplane = GameObject.Find("mainPlane");
-			// The plan tools stay off until deactivate runs at the end of the animation.
+			this.FileIO = GameObject.Find("FileIO");
+			// The plan tools and XML reading stay off until deactivate runs at the end of the animation.
 			if (this.mplane != null)
 			{
 				((builtupAreaSetup)this.mplane.GetComponent(typeof(builtupAreaSetup))).enabled = false;
 				((drawStand)this.mplane.GetComponent(typeof(drawStand))).enabled = false;
+			}
+			if (this.FileIO != null)
+			{
+				((XmlReadWrite)this.FileIO.GetComponent(typeof(XmlReadWrite))).enabled = false;
 			}
 			this.cameraAnim();
 			this.ColorSetup = GameObject.Find("ColorSetup");

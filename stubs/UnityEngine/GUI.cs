@@ -5,8 +5,8 @@
 // A press goes to the control that was topmost under the mouse in the previous frame (windows above
 // the rest by their order, then lower GUI.depth, then the control drawn last; DragWindow and a
 // window's background below that window's controls, so a press anywhere in a window stays in it);
-// with no previous frame the first control drawn under the mouse takes it. Button, Toggle and SelectionGrid act on the press (MouseDown),
-// as the host's `click` gives a press then a release in successive frames; Unity acts on release.
+// with no previous frame the first control drawn under the mouse takes it. Button, Toggle and SelectionGrid,
+// as Unity's, become hot on the press and act on the release over them.
 using System;
 using System.Collections.Generic;
 
@@ -113,6 +113,7 @@ namespace UnityEngine
 		static Vector2 winO;
 		// Set by Ctl: the control's id and record.
 		static int cid;
+		static Rect cvis;
 		static GUIRecord crec;
 
 		static Event E { get { return Event.current; } }
@@ -213,7 +214,7 @@ namespace UnityEngine
 		static bool Ctl(string kind, Rect r, GUIContent c, GUIStyle st, bool live, bool rec = true, int id = 0, int cls = 0)
 		{
 			Rect sr = Scr(r);
-			Rect cvis = Cut(sr, Clip);
+			cvis = Cut(sr, Clip);
 			if (id == 0)
 				id = HashCode.Combine(kind, win, sr.x - winO.x, sr.y - winO.y, sr.width, sr.height) | 1;
 			cid = id;
@@ -255,9 +256,16 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
 		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
+		// The release over the control that the press made hot.
+		static bool Clicked(string kind, Rect r, GUIContent c, GUIStyle st, bool rec = true)
+		{
+			Ctl(kind, r, c, st, true, rec);
+			return enabled && E.type == EventType.MouseUp && GUIUtility.hotControl == cid && In(cvis, E.mouse);
+		}
+
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
-			if (!Ctl("button", position, content, style, true))
+			if (!Clicked("button", position, content, style))
 				return false;
 			changed = true;
 			return true;
@@ -266,7 +274,7 @@ namespace UnityEngine
 		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, text, skin.toggle); }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style)
 		{
-			if (!Ctl("toggle", position, new GUIContent(text), style, true))
+			if (!Clicked("toggle", position, new GUIContent(text), style))
 				return value;
 			changed = true;
 			return !value;
@@ -307,7 +315,7 @@ namespace UnityEngine
 			if (n == 0)
 				return selected;
 			float cw = position.width / cols, ch = position.height / rows;
-			bool press = Ctl("grid", position, null, style, true, false);
+			bool press = Clicked("grid", position, null, style, false);
 			for (int i = 0; i < n; i++)
 			{
 				Rect vis = Cut(Scr(new Rect(position.x + i % cols * cw, position.y + i / cols * ch, cw, ch)), Clip);
@@ -348,7 +356,8 @@ namespace UnityEngine
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, text, skin.window); }
 		// The window sits in screen space; its function runs at once with the content offset to it
-		// and clipped by it. The rect comes back, moved if DragWindow dragged it.
+		// and clipped by it, and, as if it ran after the caller's OnGUI, leaves the caller's
+		// GUI.changed as it was. The rect comes back, moved if DragWindow dragged it.
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
 		{
 			Rect vis = Cut(clientRect, Screen0);
@@ -359,7 +368,7 @@ namespace UnityEngine
 			int w0 = win, f0 = frames.Count, p0 = pressWin;
 			Rect r0 = winRect;
 			Vector2 o0 = winO;
-			bool en = enabled;
+			bool en = enabled, ch = changed;
 			win = id;
 			winRect = clientRect;
 			winO = new Vector2(clientRect.x, clientRect.y);
@@ -385,6 +394,7 @@ namespace UnityEngine
 				winO = o0;
 				pressWin = p0;
 				enabled = en;
+				changed = ch;
 				clientRect = res;
 			}
 			return clientRect;
