@@ -90,9 +90,11 @@ public static class Host
 		Engine.Step(1);
 	}
 
-	// A control by its style or text (as GUIHost.Find), else by its text trimmed or its texture's name.
+	// A control by its style or text (as GUIHost.Find), else by its text trimmed or its texture's name,
+	// on the screen as it stands now (one frame drawn first, as the user sees it).
 	static void Press(string name)
 	{
+		Engine.Step(1);
 		Rect? r = GUIHost.Find(name);
 		if (r == null)
 			r = GUIHost.Drawn.LastOrDefault(d => (d.text ?? "").Trim() == name || d.texture == name)?.rect;
