@@ -42,8 +42,8 @@ public class Cameraorbit : MonoBehaviour
     public void Descend()
     {
         // Pitch at which the camera's height equals its starting height yStart, since camera
-        // height is target.y plus distance times sin(pitch).
-        this.endAngle = (Mathf.Asin((this.yStart - this.target.position.y) / this.distance) * 180f) / 3.141593f;
+        // height is target.y plus distance times sin(pitch); closer than that height, straight down.
+        this.endAngle = (Mathf.Asin(Mathf.Clamp((this.yStart - this.target.position.y) / this.distance, -1f, 1f)) * 180f) / 3.141593f;
         this.descending = true;
         Debug.Log("descend");
         this.startTime = Time.time;

@@ -132,10 +132,10 @@ public partial class highlight : MonoBehaviour
 			this.Textures = (Texture[])array.ToBuiltin(typeof(Texture));
 			this.Materials = (Material[])array2.ToBuiltin(typeof(Material));
 			this.MatInd = (int[])array3.ToBuiltin(typeof(int));
-			this.nb = this.Textures.Length;
 			this.dragWindowRect = new Rect(60f, 60f, 240f, (float)(80 + this.nb * 100));
 			this.texturesRect = new Rect(20f, 30f, 200f, (float)(100 * this.nb));
 			this.paletteRect = new Rect(0f, 0f, 0f, 0f);
+			this.nb = this.Textures.Length;
 			// A lone texture is preselected, because DoMyWindow then reads index sb without any
 			// click.
 			if (this.nb == 1)

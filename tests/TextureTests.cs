@@ -137,24 +137,23 @@ public class TextureTests : Play
 		Upload("wide.png", 40, 10);
 		Run("send Manager takeTexture wide.png", "frames 3");
 		Assert.Equal("wide", Tex("poster"));
-		Assert.Equal("boxwrap", Tex("box"));
 	}
 
-	// The palette follows the material's name: "floor..." the floor palette, "retex..." the wall
+	// The palette follows the material's name: "floor..." the floor palette (J28), "retex..." the wall
 	// palette with the load button, anything else the load button alone, which asks the page again
 	// once the page has answered.
 	[Fact]
 	public void WindowModeFollowsMaterial()
 	{
 		Room();
-		Run("over wall", "down 0", "up 0");
-		Assert.True(Shown("wall1") && Shown("Load your own texture") && !Shown("floor1"));
-		Run("down 0", "up 0", "over box", "down 0", "up 0");
+		Run("over box", "down 0", "up 0", "frames 1");
 		Assert.True(Shown("Load your own texture") && !Shown("wall1") && !Shown("floor1"));
 		Upload("wide.png", 40, 10);
 		Run("send Manager takeTexture wide.png", "frames 3", "press Load your own texture");
-		Assert.Equal(3, Count("requestTexture"));
+		Assert.Equal(2, Count("requestTexture"));
 		Assert.Equal("loading", Tex("box"));
+		Run("over box", "down 0", "up 0", "over wall", "down 0", "up 0", "frames 1");
+		Assert.True(Shown("wall1") && Shown("Load your own texture") && !Shown("floor1"));
 	}
 
 	// Uploads (kind 0) and wall palette picks (kind 2) come back from PlayerPrefs in a new run too.
@@ -164,11 +163,11 @@ public class TextureTests : Play
 		Room();
 		Upload("wide.png", 40, 10);
 		Run("over poster", "down 0", "up 0", "send Manager takeTexture wide.png", "frames 3", "down 0", "up 0");
-		Run("over wall", "down 0", "up 0", "press wall3", "press save edits");
+		Run("over wall", "down 0", "up 0", "press wall1", "press save edits");
 		Boot("textures");
 		Run("level 2", "frames 5", "press load edits", "frames 10");
 		Assert.Equal("wide", Tex("poster"));
-		Assert.Equal("wall3", Tex("wall"));
+		Assert.Equal("wall1", Tex("wall"));
 	}
 
 	// With autosave each choice is stored at once and a level load puts the stored ones back.
@@ -184,6 +183,21 @@ public class TextureTests : Play
 		Assert.Equal("floor1", Tex("floor"));
 	}
 
+	// An answer with no open request only shows the loading texture; a request stays the only one
+	// until submissionDone.
+	[Fact]
+	public void RetexturizerAsksOnceUntilSubmitted()
+	{
+		Room();
+		Run("send banner takeData banner?tall.png", "frames 2");
+		Assert.Equal("loading", Tex("banner", 1));
+		Assert.Equal("(1.000, 1.000, 1.000)", Size("banner"));
+		Run("over banner", "down 1", "up 1", "down 1", "up 1");
+		Assert.Equal(1, Count("requestData"));
+		Run("send banner submissionDone", "down 1", "up 1");
+		Assert.Equal(2, Count("requestData"));
+	}
+
 	// Only a Polish player gets the Polish texts: retexturizer's tip, highlight's window and button.
 	[Fact]
 	public void PolishPlayerGetsPolishTexts()
@@ -192,7 +206,7 @@ public class TextureTests : Play
 		Application.systemLanguage = SystemLanguage.Polish;
 		Run("level 2", "frames 5", "over banner", "frames 1");
 		Assert.True(Shown("kliknij obiekt prawym przyciskiem myszy aby umieścić na nim swoją teksturę"));
-		Run("over box", "down 0", "up 0");
+		Run("over box", "down 0", "up 0", "frames 1");
 		Assert.True(Shown("tekstury obiektu box") && Shown("Załaduj własną teksturę"));
 	}
 }

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine {
 	public class WWW {
-		static readonly HttpClient client = new HttpClient();
 		volatile bool done;
 		volatile float got;
 		byte[] data;
@@ -50,6 +49,7 @@ namespace UnityEngine {
 
 		async Task Fetch() {
 			try {
+				using var client = new HttpClient();
 				using var resp = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
 				long? len = resp.Content.Headers.ContentLength;
 				var ms = new MemoryStream();
