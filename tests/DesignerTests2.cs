@@ -242,7 +242,9 @@ public class DesignerTests2 : Designer
 		Run("down 0", "up 0");
 		Assert.True(lamp.registered);
 		Run("broadcast standContainer menuSelect 6,0,1,0,0,1", "move 0 0", "frames 1", At(lamp.collider.bounds.center), "frames 1", "down 0", "up 0");
-		Assert.NotNull(Find("standContainer/holder1(Clone)"));
+		manipulate holder = Find("standContainer/holder1(Clone)").GetComponentInChildren<manipulate>();
+		Run(At(holder.collider.bounds.center), "frames 80", "down 0", "up 0");
+		Assert.True(holder.registered);
 		Assert.DoesNotContain("Exception", Log);
 	}
 
