@@ -29,6 +29,21 @@ namespace UnityEngine {
 			}
 			return new Bounds((lo + hi) * 0.5f, hi - lo);
 		}
+
+		// The object's box in its own space: its MeshFilter's mesh bounds, or the unit cube.
+		internal static Bounds LocalBox(Component c) {
+			MeshFilter f = c.GetComponent<MeshFilter>();
+			return f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
+		}
+
+		// A local box as the world axis-aligned box around its eight transformed corners.
+		internal static Bounds WorldBox(Transform t, Bounds b) {
+			Vector3 c = b.center, e = b.size * 0.5f;
+			var corners = new Vector3[8];
+			for (int i = 0; i < 8; i++)
+				corners[i] = t.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
+			return Box(corners);
+		}
 	}
 
 	public class MeshFilter : Component {
@@ -72,17 +87,7 @@ namespace UnityEngine {
 		}
 
 		// The world axis-aligned box around the mesh of the object's MeshFilter, or its transform's unit cube.
-		public Bounds bounds {
-			get {
-				var mf = GetComponent<MeshFilter>();
-				Bounds b = mf != null && mf.sharedMesh != null ? mf.sharedMesh.bounds : new Bounds(new Vector3(), new Vector3(1, 1, 1));
-				Vector3 c = b.center, e = b.size * 0.5f;
-				var corners = new Vector3[8];
-				for (int i = 0; i < 8; i++)
-					corners[i] = transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
-				return Mesh.Box(corners);
-			}
-		}
+		public Bounds bounds => Mesh.WorldBox(transform, Mesh.LocalBox(this));
 	}
 
 	public class MeshRenderer : Renderer { }

@@ -10,24 +10,9 @@ public class Collider : Component {
 	public bool isTrigger { get; set; }
 
 	// the box in the object's local space: its mesh's bounds, or the unit cube
-	internal virtual Bounds LocalBox() {
-		MeshFilter f = GetComponent<MeshFilter>();
-		Mesh m = f != null ? f.sharedMesh : null;
-		return m != null ? m.bounds : new Bounds(Vector3.zero, Vector3.one);
-	}
+	internal virtual Bounds LocalBox() => Mesh.LocalBox(this);
 
-	public Bounds bounds {
-		get {
-			Bounds l = LocalBox();
-			Vector3 lo = l.min, hi = l.max, mn = Vector3.zero, mx = Vector3.zero;
-			for (int i = 0; i < 8; i++) {
-				Vector3 p = transform.TransformPoint(new Vector3((i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, (i & 4) == 0 ? lo.z : hi.z));
-				mn = i == 0 ? p : new Vector3(System.Math.Min(mn.x, p.x), System.Math.Min(mn.y, p.y), System.Math.Min(mn.z, p.z));
-				mx = i == 0 ? p : new Vector3(System.Math.Max(mx.x, p.x), System.Math.Max(mx.y, p.y), System.Math.Max(mx.z, p.z));
-			}
-			return new Bounds((mn + mx) * 0.5f, mx - mn);
-		}
-	}
+	public Bounds bounds => Mesh.WorldBox(transform, LocalBox());
 }
 
 // Without center or size set, the box fits the mesh (or the unit cube), as Unity fits a new BoxCollider.
