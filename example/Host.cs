@@ -17,13 +17,10 @@ public static class Host
 		{ "svg", (SvgScenes.Register, 3) }, { "sandbox", (SandboxScenes.Register, 4) } };
 	static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
-	public static IEnumerable<string> Programs => programs.Keys;
-
 	public static void Boot(string program, string folder)
 	{
 		if (!programs.TryGetValue(program ?? "designer", out var p))
 			throw new ArgumentException("unknown program " + program + " (" + string.Join(", ", programs.Keys) + ")");
-		Engine.Reset();
 		folder = Path.GetFullPath(folder ?? ".");
 		Directory.CreateDirectory(folder);
 		// the player's data folder, as shipped, holds the screenshots folder that the designer saves into
@@ -34,6 +31,8 @@ public static class Host
 		Application.isEditor = program == "sandbox";
 		p.register();
 		Engine.Start(p.level);
+		// the player has started (scripts' Start run, the first frame shown) before a page or the user reaches it
+		Engine.Step(1);
 	}
 
 	public static void Exec(string line)

@@ -94,6 +94,14 @@ public class XmlReadWrite : MonoBehaviour
     }
 
     /// <summary>
+    /// The file window is closed (Open or Cancel): the mouse wheel zooms again.
+    /// </summary>
+    public void FileWindowClosed()
+    {
+        Cameraorbit.mouseWheel = true;
+    }
+
+    /// <summary>
     /// Files that don't exist are skipped silently. The resolver is cleared so no external entities
     /// or DTDs are fetched while loading.
     /// </summary>

@@ -206,6 +206,7 @@ public class buildOnPlane : MonoBehaviour {
 					euler.x += 90;
 					rot.eulerAngles = euler;
 					GameObject it = Instantiate(prefabs[sel_ind],pos,rot) as GameObject;
+					addItem(it, sel_ind);
 					
 				}
 					

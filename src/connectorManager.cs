@@ -42,8 +42,8 @@ public class connectorManager : MonoBehaviour {
 	
 	public void menuSelect (int[] selection)
 	{
-		// A first selection entry of -1 turns on delete mode. Any other value turns it off.
-		deleteMode = selection[0] == -1;
+		// The cut tool (9) turns on delete mode. Any other value turns it off.
+		deleteMode = selection[0] == 9;
 	}
 	
 	public void normal ()

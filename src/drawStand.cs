@@ -368,7 +368,7 @@ public class drawStand : MonoBehaviour {
 
 	/// <summary>
 	/// Clears the stand but keeps the container object; Destroy runs at the end of the frame, so
-	/// countItems here can still see the old children.
+	/// the children are detached first and countItems here counts an empty stand.
 	/// </summary>
 	public void Init() {
 		foreach (Transform _child in standContainer.transform) {
@@ -1368,6 +1368,7 @@ public class drawStand : MonoBehaviour {
 	public void updateItemList( string newName, string newListName ) {
 		if (!combinedItemList.Contains(newName)){
 			combinedItemList.Add(newName);
+			combinedItemNameList.Add(newListName+" м");
 			itemCount_list.Add(0);
 			listAreaHeight+=20;
 			names_string += "\n\n"+newListName+" м:";

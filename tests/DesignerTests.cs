@@ -40,6 +40,20 @@ public abstract class Designer : Play
 		return i < 0 ? 0 : int.Parse(d[i + 1].text);
 	}
 
+	// The mouse onto a world point (as `over` puts it onto a collider's centre).
+	protected static string At(Vector3 p)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(p);
+		return string.Format(CultureInfo.InvariantCulture, "move {0} {1}", s.x, s.y);
+	}
+
+	// Preset 4 set down where `at` points, tool 5 chosen: its raised 90 cm section's rack, which stands out.
+	protected GameObject RaisedRack(string at = "move 451 348.5")
+	{
+		Run("press btnelem", "press btnitem4", at, "down 0", "up 0", "broadcast standContainer menuSelect 5,0,1,0,0,1");
+		return Find("standContainer").GetComponentsInChildren<lampRack>().Single(r => r.renderer.enabled).gameObject;
+	}
+
 	protected static drawStand StandScript => Find("mainPlane").GetComponent<drawStand>();
 
 	protected static bool Shown(string text) => GUIHost.Drawn.Any(d => d.text == text);
@@ -58,7 +72,6 @@ public class DesignerTests : Designer
 	public void J1_Loading()
 	{
 		Boot("designer");
-		Run("frames 1");
 		Assert.True(Shown("loading 00"));
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.NotNull(Find("mainPlane"));
@@ -239,6 +252,18 @@ public class DesignerTests : Designer
 		Assert.Equal(0, Listed("Секция 60 см"));
 		Assert.Equal(0, Listed("Banner_0.600x1.034"));
 		Assert.Equal(16, Listed("Болты для секций"));
+		// a connector on a lamp of preset 4: with no tool it stays; the cut tool shows its ghost colour and deletes it
+		Run("press btncut");
+		GameObject rack = RaisedRack(At(new Vector3(-9, 0, -8)));
+		Run(At(rack.collider.bounds.center), "down 0", "up 0", "frames 80", "down 0", "up 0");
+		Run("broadcast standContainer menuSelect 3,0,1,0,0,1", "over standContainer/lamp(Clone)/c1", "frames 76", "down 0", "up 0", "move 0 0", "frames 1");
+		connectorManager connector = Find("standContainer/connector").GetComponent<connectorManager>();
+		Run("press btncut", "press btncut", "over standContainer/connector", "down 0", "up 0");
+		Assert.True(connector != null);
+		Run("press btncut", "move 0 0", "frames 1", "over standContainer/connector");
+		Assert.Equal("ghost", connector.contentObject.renderer.sharedMaterial.name);
+		Run("down 0", "up 0");
+		Assert.True(connector == null);   // destroyed
 	}
 
 	[Fact]

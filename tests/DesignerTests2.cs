@@ -11,13 +11,6 @@ public class DesignerTests2 : Designer
 {
 	const string Front = "standContainer/length4/bs1/Banner_0.600x1.034/front";
 
-	// The mouse onto a world point (as `over` puts it onto a collider's centre).
-	static string At(Vector3 p)
-	{
-		Vector3 s = Camera.main.WorldToScreenPoint(p);
-		return string.Format(CultureInfo.InvariantCulture, "move {0} {1}", s.x, s.y);
-	}
-
 	// A small picture written by the test (the data folder is the player's dataPath).
 	void Png(string file)
 	{
@@ -117,6 +110,9 @@ public class DesignerTests2 : Designer
 		Run("key Space", "press btnproject", "press btnnew", "press btnyes", "press btnok");
 		Assert.Equal(0, Find("standContainer").transform.childCount);
 		Open();
+		Vector3 cam = Camera.main.transform.position;
+		Run("axis Mouse ScrollWheel 1", "frames 1");
+		Assert.NotEqual(cam, Camera.main.transform.position);   // the wheel zooms again once the window is closed
 		Assert.Equal(7, Find("standContainer").transform.childCount);
 		bannerScript banner = Find("standContainer/length4/bs1/Banner_0.600x1.034").GetComponentInChildren<bannerScript>();
 		Assert.Equal("logo", Tex(banner.gameObject).name);
@@ -129,9 +125,11 @@ public class DesignerTests2 : Designer
 	public void J18_PartsListFile()
 	{
 		Preset();
+		Hang();
 		Run("send FileIO saveSpec " + Dir + "/spec");
 		string[] lines = File.ReadAllLines(Path.Combine(Dir, "spec_partList.txt"));
 		Assert.Contains("Секция 120 см :   3 pcs.", lines);
+		Assert.Contains("Banner_0.600x1.034 м :   1 pcs.", lines);
 		Assert.Contains("Болты для опор :   8 pcs.", lines);
 		Assert.Contains("Insert note", lines);
 	}
@@ -221,13 +219,6 @@ public class DesignerTests2 : Designer
 		Assert.True(p.x > 1);
 		Assert.True(OnGrid(p.x) && OnGrid(p.z));
 		Assert.Null(Find("platform(Clone)"));
-	}
-
-	// The raised 90 cm section of preset 4 and the point in the middle of its rack's top.
-	GameObject RaisedRack()
-	{
-		Run("press btnelem", "press btnitem4", "click 451 348.5", "broadcast standContainer menuSelect 5,0,1,0,0,1");
-		return Find("standContainer").GetComponentsInChildren<lampRack>().Single(r => r.renderer.enabled).gameObject;
 	}
 
 	[Fact]

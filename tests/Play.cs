@@ -12,9 +12,11 @@ public abstract class Play : IDisposable
 
 	protected string Log => log.ToString();
 
-	// A fresh program run also starts the scripts' static state anew.
-	protected void Boot(string program)
+	// A fresh program run also starts the engine and the scripts' static state anew, on a player of that language.
+	protected void Boot(string program, SystemLanguage language = SystemLanguage.English)
 	{
+		Engine.Reset();
+		Application.systemLanguage = language;
 		ImageFileFinder.isWindowOpened = false;
 		manipulate.selectionList.Clear();
 		Cameraorbit.mouseWheel = true;

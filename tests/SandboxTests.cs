@@ -28,6 +28,8 @@ public class SandboxTests : Play
 		Assert.Equal("(0.000, 0.000, -1.800)", Assert.Single(Feet()).transform.position.ToString("F3"));
 		Run("key Escape", "move 600 300", "down 1", "up 1");
 		Assert.Single(Feet());
+		Run("press Leg", "move 600 300", "down 1", "up 1");
+		Assert.StartsWith("1\n1\n0\n", GUIHost.Drawn.Single(d => d.rect.x == Screen.width - 30).text);   // the count column
 	}
 
 	[Fact]
@@ -47,7 +49,7 @@ public class SandboxTests : Play
 	public void J38_SnapShot()
 	{
 		Boot("sandbox");
-		Run("frames 2", "send tools shot", "frames 1");
+		Run("send tools shot", "frames 1");   // the page's first message
 		string png = Assert.Single(Directory.GetFiles(Path.Combine(Dir, "screenshots"), "*.png"));
 		byte[] b = File.ReadAllBytes(png);
 		int w = b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], h = b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23];

@@ -1,4 +1,4 @@
 using Xunit;
 
-// The engine stand-in is static: tests run one at a time, each booting a fresh engine through Host.Boot.
+// The engine stand-in is static: tests run one at a time, each booting a fresh engine.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

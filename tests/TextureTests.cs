@@ -202,8 +202,7 @@ public class TextureTests : Play
 	[Fact]
 	public void PolishPlayerGetsPolishTexts()
 	{
-		Boot("textures");
-		Application.systemLanguage = SystemLanguage.Polish;
+		Boot("textures", SystemLanguage.Polish);
 		Run("level 2", "frames 5", "over banner", "frames 1");
 		Assert.True(Shown("kliknij obiekt prawym przyciskiem myszy aby umieścić na nim swoją teksturę"));
 		Run("over box", "down 0", "up 0", "frames 1");
