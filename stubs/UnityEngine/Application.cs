@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application, Screen, RuntimePlatform, SystemLanguage, PlayerPrefs, Resources and Debug
-// (headless engine stand-in, see shared/ENGINE.md): the host sets the platform facts; levels and quitting go
+// (headless engine stand-in): the host sets the platform facts; levels and quitting go
 // through Engine; page and browser calls are printed; prefs live in a file under persistentDataPath.
 using System;
 using System.Collections.Generic;
@@ -8,8 +8,8 @@ using System.IO;
 using System.Linq;
 
 namespace UnityEngine {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum SystemLanguage { English = 10, German = 15, Polish = 29, Russian = 31 }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum SystemLanguage { English = 10, Polish = 29 }
 
 	public static class Screen {
 		public static int width { get; private set; } = 1024;
@@ -119,7 +119,6 @@ namespace UnityEngine {
 	public static class Debug {
 		static string Str(object m) => m == null ? "Null" : m.ToString();
 		public static void Log(object message) { Console.WriteLine(Str(message)); }
-		public static void LogWarning(object message) { Console.WriteLine(Str(message)); }
 		public static void LogError(object message) { Console.WriteLine(Str(message)); }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera (headless engine stand-in, see shared/ENGINE.md): a perspective view from its
+// Stand-in for Unity's Camera (headless engine stand-in): a perspective view from its
 // transform (looking along its +z) onto Screen's pixels, origin bottom left; Render draws nothing (no picture).
 namespace UnityEngine {
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Component (headless engine stand-in, see shared/ENGINE.md): a part of a GameObject; its
+// Stand-in for Unity's Component (headless engine stand-in): a part of a GameObject; its
 // name, tag, shortcuts, GetComponent and messages are those of its object.
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (headless engine stand-in, see shared/ENGINE.md): the host side (levels built by
+// Stand-in for Unity's player loop (headless engine stand-in): the host side (levels built by
 // registered builders, frames stepped by the host, reset), Time, the scene's objects and scripts, messages sent by
 // reflection, coroutines, pending destroys and level loads.
 using System;
@@ -42,12 +42,7 @@ public static class Engine {
 	}
 
 	public static void MarkPrefab(GameObject go) => go.prefab = true;
-	public static bool IsPrefab(GameObject go) {
-		for (Transform t = go.transform; !(t is null); t = t.par) if (t.go.prefab) return true;
-		return false;
-	}
 	public static IEnumerable<GameObject> Roots() => objects.Where(g => g.transform.par is null && !g.prefab).ToList();
-	public static IEnumerable<MonoBehaviour> Scripts() => scripts.Where(s => Live(s.go)).ToList();
 	public static void SendToAll(string method, object arg) {
 		foreach (MonoBehaviour s in scripts.ToArray()) if (!s.destroyed && Live(s.go)) Invoke(s, method, arg);
 	}
@@ -183,13 +178,13 @@ public static class Engine {
 
 	// --- coroutines
 
-	internal static Coroutine Run(MonoBehaviour owner, IEnumerator routine, string method) {
+	internal static Coroutine Run(MonoBehaviour owner, IEnumerator routine) {
 		if (routine == null) return null;
 		if (!Live(owner.go)) {
 			Debug.LogError("Coroutine couldn't be started because the game object '" + owner.go?.name + "' is inactive!");
 			return null;
 		}
-		var c = new Coroutine { owner = owner, routine = routine, method = method };
+		var c = new Coroutine { owner = owner, routine = routine };
 		routines.Add(c);
 		Advance(c);
 		return c;
@@ -240,7 +235,7 @@ public static class Engine {
 	public static bool Invoke(Component script, string method, object arg) {
 		MethodInfo m = Method(script.GetType(), method, arg != null);
 		if (m == null) return false;
-		if (Call(script, m, arg) is IEnumerator e && script is MonoBehaviour mb) Run(mb, e, null);
+		if (Call(script, m, arg) is IEnumerator e && script is MonoBehaviour mb) Run(mb, e);
 		return true;
 	}
 	internal static object Call(Component script, MethodInfo m, object arg) {

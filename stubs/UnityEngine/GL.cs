@@ -1,4 +1,4 @@
-// Stand-in for Unity's GL (headless engine stand-in, see shared/ENGINE.md): nothing is drawn; the lines given
+// Stand-in for Unity's GL (headless engine stand-in): nothing is drawn; the lines given
 // between Begin(GL.LINES) and End are recorded, in world space, as the lines of this frame for the host.
 using System.Collections.Generic;
 
@@ -19,7 +19,6 @@ public static class GL {
 		if (start == null) start = v;
 		else { Lines.Add((start.Value, v)); start = null; }
 	}
-	public static void Vertex3(float x, float y, float z) { Vertex(new Vector3(x, y, z)); }
 
 	internal static void BeginFrame() { Lines.Clear(); }
 	internal static void Reset() { Lines.Clear(); mode = 0; start = null; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (headless engine stand-in, see shared/ENGINE.md): GUI,
+// Stand-in for Unity's immediate-mode GUI (headless engine stand-in): GUI,
 // GUILayout, GUILayoutOption, GUIUtility, and the host side GUIHost. Nothing is painted: each control
 // is recorded in GUIHost.Drawn with its visible screen rect (GUI space, origin top left, clipped by
 // its groups, scroll views and windows) and reacts to the frame's Event.current.
@@ -58,7 +58,6 @@ namespace UnityEngine
 			{
 				e.type = EventType.KeyDown;
 				e.keyCode = Input.keysDownThisFrame.Count > 0 ? Input.keysDownThisFrame[0] : KeyCode.None;
-				e.character = typed.Length > 0 ? typed[0] : '\0';
 			}
 			else if (Input.GetMouseButton(0) && (mp.x != GUI.lastMouse.x || mp.y != GUI.lastMouse.y))
 				e.type = EventType.MouseDrag;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's GUIStyle, GUISkin, GUIContent, Event and EventType (headless engine stand-in,
-// see shared/ENGINE.md): styles are names with a plain text metric (20 px lines, 8 px characters);
+// Stand-in for Unity's GUIStyle, GUISkin, GUIContent, Event and EventType (headless engine stand-in):
+// styles are names with a plain text metric (20 px lines, 8 px characters);
 // the frame's event comes from GUIHost.BeginFrame (GUI.cs).
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static Event current { get; set; }
 		public EventType type { get; set; }
 		public KeyCode keyCode { get; set; }
-		public char character { get; set; }
 		public bool shift { get; set; }
 		public int clickCount { get; set; }
 		internal Vector2 mouse;	// GUI space of the screen
@@ -29,7 +28,6 @@ namespace UnityEngine
 
 	public class GUIContent
 	{
-		public static GUIContent none { get { return new GUIContent(""); } }
 		public string text = "", tooltip = "";
 		public Texture image;
 		public GUIContent() { }
@@ -78,16 +76,12 @@ namespace UnityEngine
 		public GUIStyle box = new GUIStyle("box", false), button = new GUIStyle("button", false),
 			label = new GUIStyle("label", true), textField = new GUIStyle("textfield", false),
 			toggle = new GUIStyle("toggle", false), window = new GUIStyle("window", false);
-		public GUIStyle[] customStyles = new GUIStyle[0];
 		readonly Dictionary<string, GUIStyle> made = new Dictionary<string, GUIStyle>(StringComparer.OrdinalIgnoreCase);
 
 		// A name the skin does not list gets a plain style of that name, kept for later calls.
 		public GUIStyle GetStyle(string styleName)
 		{
 			foreach (GUIStyle s in new[] { box, button, label, textField, toggle, window })
-				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase))
-					return s;
-			foreach (GUIStyle s in customStyles ?? new GUIStyle[0])
 				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase))
 					return s;
 			GUIStyle st;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's GameObject (headless engine stand-in, see shared/ENGINE.md): a named, tagged object of the
+// Stand-in for Unity's GameObject (headless engine stand-in): a named, tagged object of the
 // scene holding its components (a Transform first); active state, AddComponent/GetComponent, Find, SendMessage.
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,6 @@ public sealed class GameObject : Object {
 
 	public Transform transform => (Transform)components[0];
 	public string tag { get; set; } = "Untagged";
-	public int layer { get; set; }
 	// Unity 4: reads as active in the hierarchy, sets the object's own flag
 	public bool active {
 		get => Engine.Active(this);

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Mesh, MeshFilter, Renderer and MeshRenderer (headless engine stand-in, see
-// shared/ENGINE.md): geometry and materials are real state; nothing is drawn. As in Unity, `mesh` and
+// Stand-in for Unity's Mesh, MeshFilter, Renderer and MeshRenderer (headless engine stand-in):
+// geometry and materials are real state; nothing is drawn. As in Unity, `mesh` and
 // `material(s)` hand out the component's own copy on first use, the shared ones stay untouched.
 using System.Linq;
 
@@ -11,13 +11,12 @@ namespace UnityEngine {
 
 		public Vector3[] vertices { get => (Vector3[])verts.Clone(); set { verts = (Vector3[])(value ?? new Vector3[0]).Clone(); RecalculateBounds(); } }
 		public int[] triangles { get => (int[])tris.Clone(); set { tris = (int[])(value ?? new int[0]).Clone(); RecalculateBounds(); } }
-		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Bounds bounds { get; set; }
 
 		public void RecalculateBounds() { bounds = Box(verts); }
-		public void Clear() { verts = new Vector3[0]; tris = new int[0]; uv = new Vector2[0]; bounds = new Bounds(); }
+		public void Clear() { verts = new Vector3[0]; tris = new int[0]; bounds = new Bounds(); }
 
-		internal Mesh Copy() => new Mesh { name = name + " Instance", verts = verts, tris = tris, uv = (Vector2[])uv.Clone(), bounds = bounds };
+		internal Mesh Copy() => new Mesh { name = name + " Instance", verts = verts, tris = tris, bounds = bounds };
 
 		// The axis-aligned box around the points.
 		internal static Bounds Box(Vector3[] p) {

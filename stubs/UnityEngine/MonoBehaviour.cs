@@ -1,5 +1,5 @@
 // Stand-in for Unity's Behaviour and MonoBehaviour with coroutines and their yield instructions (headless engine
-// stand-in, see shared/ENGINE.md). The frame loop that runs the scripts and resumes the coroutines is in Engine.cs.
+// stand-in). The frame loop that runs the scripts and resumes the coroutines is in Engine.cs.
 using System;
 using System.Collections;
 
@@ -15,7 +15,6 @@ public sealed class WaitForSeconds : YieldInstruction {
 public sealed class Coroutine : YieldInstruction {
 	internal MonoBehaviour owner;
 	internal IEnumerator routine;
-	internal string method;
 	internal bool done;
 	internal object wait;
 	internal int frame;
@@ -40,19 +39,15 @@ public class Behaviour : Component {
 public class MonoBehaviour : Behaviour {
 	[NonSerialized] internal bool awoken, started;
 
-	public Coroutine StartCoroutine(IEnumerator routine) => Engine.Run(this, routine, null);
+	public Coroutine StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
 	public Coroutine StartCoroutine(string methodName, object value = null) {
 		var m = Engine.Method(GetType(), methodName, value != null);
 		if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
-		return Engine.Run(this, (IEnumerator)Engine.Call(this, m, value), methodName);
+		return Engine.Run(this, (IEnumerator)Engine.Call(this, m, value));
 	}
-	public void StopCoroutine(string methodName) {
-		foreach (Coroutine c in Engine.routines) if (ReferenceEquals(c.owner, this) && c.method == methodName) c.done = true;
-	}
-	public void StopAllCoroutines() => Engine.Stop(this);
 	public static void print(object message) => Debug.Log(message);
 }
 }

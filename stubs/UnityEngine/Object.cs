@@ -1,4 +1,4 @@
-// Stand-in for Unity's Object (headless engine stand-in, see shared/ENGINE.md): names, instance ids, a destroyed
+// Stand-in for Unity's Object (headless engine stand-in): names, instance ids, a destroyed
 // object equals null, Instantiate copies a GameObject hierarchy with its components and serialized fields (references
 // into the copied hierarchy point at the copies), Destroy at the end of the frame, Find over the live scene.
 using System;
@@ -72,7 +72,7 @@ public class Object {
 
 	// the objects and empty components of the copy; the map takes each original to its copy
 	static GameObject CopyObject(GameObject s, Transform parent, Dictionary<Object, Object> map) {
-		var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, self = s.self };
+		var g = new GameObject(s.name) { tag = s.tag, self = s.self };
 		Transform st = s.transform, t = g.transform;
 		map[s] = g; map[st] = t;
 		if (parent != null) { t.par = parent; parent.kids.Add(t); }

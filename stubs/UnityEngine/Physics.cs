@@ -1,4 +1,4 @@
-// Stand-in for Unity's Physics, Collider, BoxCollider and Rigidbody (headless engine stand-in, see shared/ENGINE.md):
+// Stand-in for Unity's Physics, Collider, BoxCollider and Rigidbody (headless engine stand-in):
 // a collider is a world axis-aligned box; rays, the mouse events of the frame and trigger overlaps work on those boxes.
 using System.Collections.Generic;
 using System.Linq;

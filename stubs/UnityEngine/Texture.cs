@@ -1,5 +1,5 @@
 // Stand-in for Unity's Texture, Texture2D, RenderTexture, TextureFormat, TextAsset, Material and Shader
-// (headless engine stand-in, see shared/ENGINE.md): sizes, names and pixels are real; nothing is drawn,
+// (headless engine stand-in): sizes, names and pixels are real; nothing is drawn,
 // so a render texture and the screen read back blank. Images are decoded and encoded with StbImageSharp.
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +8,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine {
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
+	public enum RenderTextureFormat { ARGB32 = 0 }
 
 	public class Texture : Object {
 		internal int w, h;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Transform (headless engine stand-in, see shared/ENGINE.md): local position, rotation and
+// Stand-in for Unity's Transform (headless engine stand-in): local position, rotation and
 // scale under a parent, the world pose derived from them, children in order, Find by name or path.
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW (headless engine stand-in, see shared/ENGINE.md): file:// URLs and bare paths
+// Stand-in for Unity's WWW (headless engine stand-in): file:// URLs and bare paths
 // are read from disk at once; http(s):// is fetched on a task with HttpClient (which honours http_proxy),
 // and isDone turns true when it ends, so a coroutine yielding it resumes then.
 using System;
@@ -41,7 +41,6 @@ namespace UnityEngine {
 				return;
 			}
 			string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7) : url;
-			if (!File.Exists(path) && File.Exists(Uri.UnescapeDataString(path))) path = Uri.UnescapeDataString(path);
 			try { data = File.ReadAllBytes(path); }
 			catch (Exception e) { err = "Couldn't open file " + path + ": " + e.Message; }
 			done = true;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's script runtime (headless engine stand-in, see shared/ENGINE.md): Boo.Lang Hash and
+// Stand-in for Unity's script runtime (headless engine stand-in): Boo.Lang Hash and
 // List<T>, Boo.Lang.Runtime.RuntimeServices, UnityScript.Lang Array, UnityRuntimeServices, UnityBuiltins.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Stand-in for the iTween add-on (headless engine stand-in, see shared/ENGINE.md): RotateBy and MoveFrom
+// Stand-in for the iTween add-on (headless engine stand-in): RotateBy and MoveFrom
 // run as an iTween component on the target that advances by Time.deltaTime in its Update, eases the
 // motion and at the end sends oncomplete to oncompletetarget (or to the target).
 using System;
@@ -29,8 +29,7 @@ public class iTween : MonoBehaviour
 		t.delay = a.ContainsKey("delay") ? F(a["delay"]) : 0f;
 		t.local = a.ContainsKey("islocal") && (bool)a["islocal"];
 		Transform tr = target.transform;
-		Vector3 v = rotate ? (a["amount"] is Vector3 m ? m : Vector3.zero) : t.local ? tr.localPosition : tr.position;
-		if (!rotate && a["position"] != null) v = a["position"] is Transform p ? (t.local ? p.localPosition : p.position) : (Vector3)a["position"];
+		Vector3 v = rotate ? Vector3.zero : t.local ? tr.localPosition : tr.position;
 		if (a.ContainsKey("x")) v.x = F(a["x"]);
 		if (a.ContainsKey("y")) v.y = F(a["y"]);
 		if (a.ContainsKey("z")) v.z = F(a["z"]);
@@ -44,12 +43,7 @@ public class iTween : MonoBehaviour
 	{
 		switch ((name ?? "easeOutExpo").ToLowerInvariant())
 		{
-			case "linear": return t;
 			case "easeoutcubic": t--; return t * t * t + 1;
-			case "easeincubic": return t * t * t;
-			case "easeinoutcubic": t *= 2; if (t < 1) return t * t * t / 2; t -= 2; return (t * t * t + 2) / 2;
-			case "easeoutquad": return -t * (t - 2);
-			case "easeinquad": return t * t;
 			default: return t >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
 		}
 	}
