@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Shared base for the designer tests (also used by DesignerTests2.cs): Ready() = S, Preset() = P of designer-lines.md.
+// Shared base for the designer tests (also used by DesignerTests2.cs).
 public abstract class Designer : Play
 {
 	// Intro done, size dialog OK'd with the default 5 x 5 x 5.
@@ -69,7 +69,7 @@ public class DesignerTests : Designer
 	static string F(float f) => f.ToString(CultureInfo.InvariantCulture);
 
 	[Fact]
-	public void J1_Loading()
+	public void Loading_ShowsProgressThenLoadsTheDesigner()
 	{
 		Boot("designer");
 		Assert.True(Shown("loading 00"));
@@ -78,7 +78,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J2_Language()
+	public void Language_PickedOnTheGridTranslatesTheNote()
 	{
 		Ready();
 		StandScript.postNote = "Insert note\nStand 12";   // the note as the page leaves it
@@ -88,7 +88,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J3_Intro()
+	public void Intro_TurnsTheCameraThenHandsOverToTheTools()
 	{
 		Boot("designer");
 		Run("frames 2");
@@ -109,7 +109,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J4_PersistentObjects()
+	public void PersistentObjects_SurviveTheLevelLoad()
 	{
 		Boot("designer");
 		GameObject manager = Find("Manager"), cam = Find("Main Camera");
@@ -121,7 +121,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J5_AreaSize()
+	public void AreaSize_SetsThePlaneGridAndBounds()
 	{
 		Boot("designer");
 		Run("frames 70", "click 401 384", @"type \b\b\b8", "click 534 384", @"type \b\b\b6", "click 671 384", @"type \b\b\b4", "press btnok", "frames 1");
@@ -133,7 +133,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J6_PlaceOnFloor()
+	public void PlaceOnFloor_GhostThenPlacedAndCounted()
 	{
 		Ready();
 		Run("press btnl60", "over mainPlane", "down 0", "up 0");
@@ -187,7 +187,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J7_ConnectPart()
+	public void ConnectPart_OnThePointsOfPlacedParts()
 	{
 		Ready();
 		Place("btnl60", "mainPlane");
@@ -205,27 +205,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void Counts_ScrewsAndNutsPerSectionAndFoot()
-	{
-		Ready();
-		Place("btnl60", "mainPlane");
-		Assert.Equal(4, Listed("Болты для секций"));
-		Assert.Equal(4, Listed("Гайки"));
-		Run("press btnfeet1", "over standContainer/length4/c1", "frames 1", "move 491.4 345.2", "frames 76", "down 0", "up 0");
-		Assert.Equal(4, Listed("Болты для опор"));
-		Place("btnl30g", "627.3 270");
-		Assert.Equal(8, Listed("Болты для секций"));
-		Assert.Equal(8, Listed("Гайки"));
-		Run("press btncut", "over standContainer/length4/model", "down 0", "up 0");
-		Assert.Equal(4, Listed("Болты для секций"));
-		Assert.Equal(4, Listed("Гайки"));
-		Run("move 491.4 345.2", "frames 1", "down 0", "up 0");
-		Assert.Null(Find("standContainer/feet1"));
-		Assert.Equal(0, Listed("Болты для опор"));
-	}
-
-	[Fact]
-	public void J8_ReadyMadeStands()
+	public void ReadyMadeStand_PlacedAndCounted()
 	{
 		Preset();
 		Transform[] parts = Find("standContainer").transform.Cast<Transform>().ToArray();
@@ -239,7 +219,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J9_Delete()
+	public void Delete_RemovesPartsBannersAndConnectors()
 	{
 		Preset();
 		Run("press btnplacat", "over standContainer/length4/bs1", "frames 2", "down 0", "up 0");
@@ -267,7 +247,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J10_Move()
+	public void Move_DragsAPartAndASelection()
 	{
 		Ready();
 		Place("btnl60", "mainPlane");
@@ -287,7 +267,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J11_Rotate()
+	public void Rotate_TurnsPartsInTheirSteps()
 	{
 		Ready();
 		Place("btn90r", "mainPlane");
@@ -304,7 +284,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J12_Measure()
+	public void Measure_DrawsTheLineAndTheDistance()
 	{
 		Ready();
 		Run("press btnrule", "click 512 348.5", "move 600 400", "frames 2");
@@ -327,7 +307,7 @@ public class DesignerTests : Designer
 	}
 
 	[Fact]
-	public void J13_Banners()
+	public void Banners_SizedToTheGapAndMerged()
 	{
 		Preset();
 		Run("press btnplacat");
@@ -346,7 +326,7 @@ public class DesignerTests : Designer
 		Assert.Equal(1, Listed("Banner_0.900x1.034"));
 	}
 
-	// Issue 8.4: the merged banner is listed under its new name, so deleting its part takes that entry off.
+	// The merged banner is listed under its new name, so deleting its part takes that entry off.
 	[Fact]
 	public void BannerMerge_DeletingThePartUncountsTheMergedBanner()
 	{

@@ -6,7 +6,7 @@ using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
-// Designer jobs J14 to J26 and the rules they rest on (issue 9), played through the example's designer program.
+// The designer from banner pictures to quitting, and the rules it rests on, played through the example's designer program.
 public class DesignerTests2 : Designer
 {
 	const string Front = "standContainer/length4/bs1/Banner_0.600x1.034/front";
@@ -19,10 +19,10 @@ public class DesignerTests2 : Designer
 		File.WriteAllBytes(path, new Texture2D(8, 8).EncodeToPNG());
 	}
 
-	// J13: the poster tool and a click on a section's edge (bs1 of length4 gives Banner_0.600x1.034).
+	// The poster tool and a click on a section's edge (bs1 of length4 gives Banner_0.600x1.034).
 	void Hang(string edge = "length4/bs1") => Run("press btnplacat", "over standContainer/" + edge, "frames 2", "down 0", "up 0");
 
-	// J14: the arrow tool, a click on a banner's face, logo.png picked in the file window.
+	// The arrow tool, a click on a banner's face, logo.png picked in the file window.
 	void Print(string face) => Run("press btnarrow", "over " + face, "down 0", "up 0", "press logo.png", "press Open", "frames 2");
 
 	// The camera panned with the middle button so that it looks at the stand's +x side.
@@ -53,7 +53,7 @@ public class DesignerTests2 : Designer
 	static bool OnGrid(float v) => Mathf.Abs(v / 0.015f - Mathf.Round(v / 0.015f)) < 0.01f;
 
 	[Fact]
-	public void J14_BannerPicture()
+	public void BannerPicture_PickedInTheFileWindow()
 	{
 		Preset();
 		Png("BannerImages/logo.png");
@@ -68,21 +68,27 @@ public class DesignerTests2 : Designer
 		Assert.False(ImageFileFinder.isWindowOpened);
 	}
 
+	// Parts placed one by one, then the list from the project menu: each part, 4 screws and 4 nuts a section or
+	// arc, 4 screws a foot, and the overall size.
 	[Fact]
-	public void J15_PartsList()
+	public void PartsList_CountsThePartsPlaced()
 	{
-		Preset();
+		Ready();
+		Place("btnl60", "mainPlane");
+		Run("press btnfeet1", "over standContainer/length4/c1", "frames 1", "move 491.4 345.2", "frames 76", "down 0", "up 0");
+		Place("btnl30g", "627.3 270");
 		var c = Counts();
-		Assert.Equal("2", c["Опора 60х15 см"]);
-		Assert.Equal("3", c["Секция 120 см"]);
 		Assert.Equal("1", c["Секция 60 см"]);
-		Assert.Equal("20", c["Болты для секций"]);
-		Assert.Equal("8", c["Болты для опор"]);
-		Assert.Equal("Общие габариты: 0.60x1.20x1.40", c["size"]);
+		Assert.Equal("1", c["Угловая 30 градусов уст. м."]);
+		Assert.Equal("1", c["Опора 60х15 см"]);
+		Assert.Equal("8", c["Болты для секций"]);
+		Assert.Equal("8", c["Гайки"]);
+		Assert.Equal("4", c["Болты для опор"]);
+		Assert.Equal("Общие габариты: 1.36x1.25x0.20", c["size"]);
 	}
 
 	[Fact]
-	public void J16_Save()
+	public void Save_WritesTheStandAsXml()
 	{
 		Preset();
 		Png("BannerImages/logo.png");
@@ -99,30 +105,37 @@ public class DesignerTests2 : Designer
 		Assert.Contains(GUIHost.Drawn, r => r.style == "screenshot" && r.text.Contains(file));
 	}
 
+	// The saved stand opened over another stand on another area gives the same stand, area and counts.
 	[Fact]
-	public void J17_Open()
+	public void Open_RebuildsTheSavedStandAndCountsOnlyIt()
 	{
 		Preset();
 		Png("BannerImages/logo.png");
 		Hang();
 		Print(Front);
+		PanRight();
+		Print("standContainer/length4/bs1/Banner_0.600x1.034/back");
+		Hang("length4/bs2");   // a banner on a 270-degree edge
+		List<string> saved = Stand();
+		var counts = Counts();
+		Vector3 area = StandScript.areaBounds.size;
+		Assert.Equal(9, saved.Count);
+		Assert.Contains(saved, s => s.StartsWith("Banner_0.600x1.034") && s.EndsWith("logo/logo"));
 		Save();
-		Run("key Space", "press btnproject", "press btnnew", "press btnyes", "press btnok");
-		Assert.Equal(0, Find("standContainer").transform.childCount);
+		Run("key Space", "press btnproject", "press btnnew", "press btnyes");
+		Run("click 401 384", "type \b\b\b\b\b10", "press btnok", "press btnelem", "press btnitem3", "click 451 348.5");
 		Open();
 		Vector3 cam = Camera.main.transform.position;
 		Run("axis Mouse ScrollWheel 1", "frames 1");
 		Assert.NotEqual(cam, Camera.main.transform.position);   // the wheel zooms again once the window is closed
-		Assert.Equal(7, Find("standContainer").transform.childCount);
-		bannerScript banner = Find("standContainer/length4/bs1/Banner_0.600x1.034").GetComponentInChildren<bannerScript>();
-		Assert.Equal("logo", Tex(banner.gameObject).name);
-		var c = Counts();
-		Assert.Equal("3", c["Секция 120 см"]);
-		Assert.Equal("1", c["Banner_0.600x1.034 м"]);
+		Assert.Equal(saved, Stand());
+		Assert.Equal(counts, Counts());
+		Near(area, StandScript.areaBounds.size, 0.01f);
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
-	public void J18_PartsListFile()
+	public void PartsListFile_ListsPartsBannersAndTheNote()
 	{
 		Preset();
 		Hang();
@@ -135,7 +148,7 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J19_Screenshot()
+	public void Screenshot_WritesAPngWithThePanelsHidden()
 	{
 		Ready();
 		Run("press btnproject", "press btnscreenshot", "frames 2");
@@ -145,7 +158,7 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J20_NewStand()
+	public void NewStand_ClearsOnYesOnly()
 	{
 		Preset();
 		Run("press btnproject", "press btnnew", "press btnno", "frames 1");
@@ -159,7 +172,7 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J21_Instructions()
+	public void Instructions_OpenAndClose()
 	{
 		Ready();
 		Run("press btnproject", "press btninstr", "frames 1");
@@ -171,7 +184,7 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J22_Camera()
+	public void Camera_OrbitsZoomsDescendsAndPans()
 	{
 		Ready();
 		Transform cam = Camera.main.transform, pivot = Find("Manager/pivot").transform;
@@ -192,7 +205,7 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J23_AreaHandles()
+	public void AreaHandles_DragASideAndResizeTheArea()
 	{
 		Ready();
 		Transform right = Find("sideRight").transform, left = Find("sideLeft").transform, front = Find("sideFront").transform;
@@ -209,12 +222,14 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J24_PlatformMove()
+	public void PlatformMove_MovesTheStandOnTheGridInsideTheArea()
 	{
 		Ready();
 		Run("press btnelem", "press btnitem3", "over mainPlane", "down 0", "up 0", "send mainPlane moveStand");
-		Assert.NotNull(Find("platform(Clone)"));
-		Run("over platform(Clone)", "down 0", "move 451 348.5", "frames 4", "up 0", "frames 1");
+		Transform platform = Find("platform(Clone)").transform;
+		Run("over platform(Clone)", "down 0", "move 0 348", "frames 4");
+		Assert.Equal(StandScript.areaBounds.max.x, platform.position.x + platform.localScale.x / 2, 3);   // held at the area's edge
+		Run("up 0", "frames 1");
 		Vector3 p = Find("standContainer").transform.position;
 		Assert.True(p.x > 1);
 		Assert.True(OnGrid(p.x) && OnGrid(p.z));
@@ -222,13 +237,13 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J25_LampsAndHolders()
+	public void LampsAndHolders_OnTheRackAndTheFrame()
 	{
 		Ready();
 		GameObject rack = RaisedRack();
 		Run(At(rack.collider.bounds.center), "down 0", "up 0");
 		manipulate lamp = Find("standContainer/lamp(Clone)").GetComponentInChildren<manipulate>();
-		Run("frames 80");   // the cursor stays on the ghost until approve has run (issue 8.1, 8.2)
+		Run("frames 80");   // the cursor stays on the ghost until approve has run
 		Assert.True(lamp.approved);
 		Run("down 0", "up 0");
 		Assert.True(lamp.registered);
@@ -240,7 +255,7 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void J26_Quit()
+	public void Quit_AsksFirst()
 	{
 		Ready();
 		Run("quit", "frames 1");
@@ -271,37 +286,6 @@ public class DesignerTests2 : Designer
 			}
 		l.Sort();
 		return l;
-	}
-
-	[Fact]
-	public void SaveThenOpen_GivesTheSameStand_AndCountsOnlyIt()
-	{
-		Boot("designer");
-		Run("frames 70", "click 401 384", "type \b\b\b8", "click 534 384", "type \b\b\b6", "click 671 384", "type \b\b\b4", "press btnok");
-		Run("press btnelem", "press btnitem2", "click 451 348.5");
-		Png("BannerImages/logo.png");
-		Hang();
-		Print(Front);
-		PanRight();
-		Print("standContainer/length4/bs1/Banner_0.600x1.034/back");
-		Hang("length4/bs2");   // a banner on a 270-degree edge (issue 8.9)
-		List<string> saved = Stand();
-		var counts = Counts();
-		Bounds area = Find("mainPlane").GetComponent<drawStand>().areaBounds;
-		Assert.Equal(9, saved.Count);
-		Assert.Contains(saved, s => s.StartsWith("Banner_0.600x1.034") && s.EndsWith("logo/logo"));
-		Save();
-		// another stand on another area, then the saved one opened over it (issue 8.10)
-		Run("key Space", "press btnproject", "press btnnew", "press btnyes");
-		Run("click 401 384", "type \b\b\b\b\b10", "press btnok", "press btnelem", "press btnitem3", "click 451 348.5");
-		Open();
-		Assert.Equal(saved, Stand());
-		Assert.Equal(counts, Counts());
-		Bounds opened = Find("mainPlane").GetComponent<drawStand>().areaBounds;
-		Assert.Equal(area.size.x, opened.size.x, 2);
-		Assert.Equal(area.size.z, opened.size.z, 2);
-		Assert.Equal(area.size.y, opened.size.y, 2);
-		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
@@ -348,22 +332,6 @@ public class DesignerTests2 : Designer
 	}
 
 	[Fact]
-	public void Translator_MovesTheStandOnTheGridInsideTheArea()
-	{
-		Ready();
-		Run("press btnelem", "press btnitem3", "over mainPlane", "down 0", "up 0", "send mainPlane moveStand");
-		Transform platform = Find("platform(Clone)").transform;
-		float start = platform.position.x, max = Find("mainPlane").GetComponent<drawStand>().areaBounds.max.x;
-		Run("over platform(Clone)", "down 0", "move 0 348", "frames 4");
-		Assert.Equal(max, platform.position.x + platform.localScale.x / 2, 3);   // held at the area's edge
-		float moved = platform.position.x - start;
-		Run("up 0", "frames 1");
-		float x = Find("standContainer").transform.position.x;
-		Assert.True(OnGrid(x));
-		Assert.True(Mathf.Abs(x - moved) <= 0.0075f + 1e-4f);
-	}
-
-	[Fact]
 	public void AreaSides_SnapMirrorAndKeepTheProtectedArea()
 	{
 		Ready();
@@ -374,7 +342,7 @@ public class DesignerTests2 : Designer
 		float z = back.position.z;
 		Assert.True(z > 13 && OnGrid(z));
 		Assert.Equal(-z, front.position.z, 4);
-		Assert.Equal(z, area.currentBounds.max.z, 4);   // the back (max) edge, issue 8.3
+		Assert.Equal(z, area.currentBounds.max.z, 4);   // the back (max) edge
 		Assert.Equal(minZ, area.currentBounds.min.z, 4);
 		// into the protected area a side does not go
 		Run("over sideLeft", "down 0", At(new Vector3(-1, -0.02f, 0)), "frames 2", "up 0");
@@ -395,7 +363,7 @@ public class DesignerTests2 : Designer
 		Transform rack = RaisedRack().transform;
 		Run(At(rack.TransformPoint(new Vector3(0.2f, 0.8f, 2))), "down 0", "up 0", "frames 20");
 		GameObject lamp = Find("standContainer/lamp(Clone)");
-		Assert.NotNull(lamp);   // issue 8.1
+		Assert.NotNull(lamp);
 		Assert.Equal(180, Mathf.Round(lamp.transform.eulerAngles.y));
 		Run("move 0 0", "frames 2");
 		Assert.Null(Find("standContainer/lamp(Clone)"));

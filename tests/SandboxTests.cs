@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Level 4 of the sandbox program: buildOnPlane, dragObject, DragVert, snapShot, testActive, ToggleW,
-// testCollision, info (J36-J39).
+// testCollision, info.
 public class SandboxTests : Play
 {
 	static GameObject[] Feet() => Engine.Roots().Where(g => g.name == "Foot(Clone)").ToArray();
@@ -17,7 +17,7 @@ public class SandboxTests : Play
 	}
 
 	[Fact]
-	public void J36_BuildOnPlane()
+	public void BuildOnPlane_StripCountsAndRightClickPlacement()
 	{
 		Boot("sandbox");
 		Run("frames 2", "press Del", "frames 1");
@@ -33,7 +33,7 @@ public class SandboxTests : Play
 	}
 
 	[Fact]
-	public void J37_DragObjectAndDragVert()
+	public void DragObjectAndDragVert()
 	{
 		Boot("sandbox");
 		Run("frames 2", "over dragMe", "down 0", "move 600 200", "frames 2", "up 0");
@@ -46,7 +46,7 @@ public class SandboxTests : Play
 	}
 
 	[Fact]
-	public void J38_SnapShot()
+	public void SnapShot_WritesThePictureAndShowsTheMessage()
 	{
 		Boot("sandbox");
 		Run("send tools shot", "frames 1");   // the page's first message
@@ -62,7 +62,7 @@ public class SandboxTests : Play
 	}
 
 	[Fact]
-	public void J39_SmallScripts()
+	public void SmallScripts_ToggleTriggerAndLabel()
 	{
 		Boot("sandbox");
 		GameObject cube1 = Find("Cube1");

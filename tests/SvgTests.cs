@@ -10,8 +10,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// Level 3 of the svg program: svgLoader, svgImporter, ToggleWireframe, drawWires, Outline, Triangulator
-// (J34, J35).
+// Level 3 of the svg program: svgLoader, svgImporter, ToggleWireframe, drawWires, Outline, Triangulator.
 public class SvgTests : Play
 {
 	const string Tree = "<svg xmlns='http://www.w3.org/2000/svg' width='200' height='200'>"
@@ -73,7 +72,7 @@ public class SvgTests : Play
 	}
 
 	[Fact]
-	public void J34_SvgSwapLoadsFromItsAddress()
+	public void SvgSwap_LoadsFromItsAddress()
 	{
 		IWebProxy proxy = HttpClient.DefaultProxy;
 		using Web web = new Web(Tree);
@@ -96,7 +95,7 @@ public class SvgTests : Play
 	}
 
 	[Fact]
-	public void J35_FillOutlineToggleAndHello()
+	public void FillOutlineToggleAndHello()
 	{
 		Load(Tree);
 		Run("over crown", "down 0", "up 0");

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Level 2 of the textures program: TextureManager, highlight, retexturizer, rescaleTest,
-// ColormenuBrowser, colorSetup, hxConverter (J27-J33).
+// ColormenuBrowser, colorSetup, hxConverter.
 public class TextureTests : Play
 {
 	// A picture the page has put under dataPath/user_textures/upload.
@@ -25,7 +25,7 @@ public class TextureTests : Play
 	void Room() { Boot("textures"); Run("level 2", "frames 5"); }
 
 	[Fact]
-	public void J27_SelectAndRetexture()
+	public void SelectAndRetexture_AsksThePageAndTakesItsPicture()
 	{
 		Room();
 		Run("over poster", "down 0", "up 0");
@@ -43,7 +43,7 @@ public class TextureTests : Play
 	}
 
 	[Fact]
-	public void J28_TextureWindow()
+	public void TextureWindow_ListsTexturesAndPicksFromThePalette()
 	{
 		Room();
 		Run("over floor", "down 0", "up 0");
@@ -58,20 +58,26 @@ public class TextureTests : Play
 		Assert.Contains("SetPref; key = 2;floor;0 val = 1;2", Log);
 	}
 
+	// Uploads (kind 0), floor and wall palette picks (kind 1, 2) come back from PlayerPrefs in a new run.
 	[Fact]
-	public void J29_SaveAndLoadEdits()
+	public void SaveAndLoadEdits()
 	{
 		Room();
+		Upload("wide.png", 40, 10);
+		Run("over poster", "down 0", "up 0", "send Manager takeTexture wide.png", "frames 3", "down 0", "up 0");
+		Run("over wall", "down 0", "up 0", "press wall1");
 		Run("over floor", "down 0", "up 0", "press floor2", "press save edits");
 		Boot("textures");
 		Run("level 2", "frames 5");
 		Assert.Equal("floor_tiles", Tex("floor"));
 		Run("press load edits", "frames 10");
 		Assert.Equal("floor2", Tex("floor"));
+		Assert.Equal("wide", Tex("poster"));
+		Assert.Equal("wall1", Tex("wall"));
 	}
 
 	[Fact]
-	public void J30_RetexturizerAsksThePage()
+	public void Retexturizer_AsksThePageAndTakesItsPicture()
 	{
 		Room();
 		Run("over banner", "frames 1");
@@ -87,7 +93,7 @@ public class TextureTests : Play
 	}
 
 	[Fact]
-	public void J31_RescaleButton()
+	public void RescaleButton_ScalesToThePicture()
 	{
 		Room();
 		Run("press rescale");
@@ -96,7 +102,7 @@ public class TextureTests : Play
 	}
 
 	[Fact]
-	public void J32_SwatchPick()
+	public void SwatchPick_PutsItsTexture()
 	{
 		Room();
 		Run("press 021");
@@ -104,7 +110,7 @@ public class TextureTests : Play
 	}
 
 	[Fact]
-	public void J33_SetColorAndHex()
+	public void SetColorAndHex()
 	{
 		Room();
 		Run("send ColorSetup setColor 1,0.5,0");
@@ -139,7 +145,7 @@ public class TextureTests : Play
 		Assert.Equal("wide", Tex("poster"));
 	}
 
-	// The palette follows the material's name: "floor..." the floor palette (J28), "retex..." the wall
+	// The palette follows the material's name: "floor..." the floor palette, "retex..." the wall
 	// palette with the load button, anything else the load button alone, which asks the page again
 	// once the page has answered.
 	[Fact]
@@ -154,20 +160,6 @@ public class TextureTests : Play
 		Assert.Equal("loading", Tex("box"));
 		Run("over box", "down 0", "up 0", "over wall", "down 0", "up 0", "frames 1");
 		Assert.True(Shown("wall1") && Shown("Load your own texture") && !Shown("floor1"));
-	}
-
-	// Uploads (kind 0) and wall palette picks (kind 2) come back from PlayerPrefs in a new run too.
-	[Fact]
-	public void StoredUploadAndWallPickComeBack()
-	{
-		Room();
-		Upload("wide.png", 40, 10);
-		Run("over poster", "down 0", "up 0", "send Manager takeTexture wide.png", "frames 3", "down 0", "up 0");
-		Run("over wall", "down 0", "up 0", "press wall1", "press save edits");
-		Boot("textures");
-		Run("level 2", "frames 5", "press load edits", "frames 10");
-		Assert.Equal("wide", Tex("poster"));
-		Assert.Equal("wall1", Tex("wall"));
 	}
 
 	// With autosave each choice is stored at once and a level load puts the stored ones back.
