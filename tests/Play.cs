@@ -35,7 +35,6 @@ public abstract class Play : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(stdout);
-		Engine.Reset();
 		try { Directory.Delete(Dir, true); } catch (IOException) { }
 	}
 }
