@@ -102,10 +102,11 @@ public class buildOnPlane : MonoBehaviour {
 				}
 		}
 		
-		// Rebuilds the count column with exactly 12 lines to match the 12 rows of names_string.
+		// Rebuilds the count column with exactly 12 lines to match the 12 rows of names_string
+		// (items 0 to 4 and 6 to 12).
 		numbers_string = string.Empty;	
 		for (int i=0; i<12; i++){
-			numbers_string += item_list[i].ToString();
+			numbers_string += item_list[i < 5 ? i : i + 1].ToString();
 			if (i < 11)
 				numbers_string += "\n";
 		}	
@@ -149,6 +150,7 @@ public class buildOnPlane : MonoBehaviour {
 				sel_ind_main = GUI.SelectionGrid (new Rect(0,0,400,50), sel_ind_main, prefabSelector, 5);
 				if (Input.GetKeyDown(KeyCode.Escape)){
 					sel_ind = -1;
+					sel_ind_main = -1;
 					deactivateConnectors();
 					dragCamera.enabled = true;
 				}
@@ -223,12 +225,19 @@ public class buildOnPlane : MonoBehaviour {
 		Destroy(it);
 		
 		Debug.Log("removed");
-		item_list[it_ind]--;
+		if (it_ind < 12)
+			item_list[it_ind]--;
+		else{
+			// A compound part lowers the counts that addItem raised: 5 and two among 8 to 11.
+			item_list[5]--;
+			item_list[8 + (it_ind-12)/2]--;
+			item_list[8 + (it_ind-11)/2]--;
+		}
 		
 		numbers_string = string.Empty;	
-		// Rewrites only np counts, and unlike addItem gives every line a trailing newline.
-		for (int i=0; i<np; i++){
-			numbers_string += item_list[i] + "\n";
+		// The same 12 lines as addItem writes.
+		for (int i=0; i<12; i++){
+			numbers_string += item_list[i < 5 ? i : i + 1] + (i < 11 ? "\n" : "");
 		}	
 	}
 	

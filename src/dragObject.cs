@@ -36,8 +36,8 @@ public class dragObject : MonoBehaviour
         {
             Camera camera = this.FindCamera();
             RaycastHit hitInfo = new RaycastHit();
-            // Only hits within 100 units start a drag.
-            if (Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hitInfo, 100f))
+            // Only a hit on this object within 100 units starts a drag.
+            if (Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hitInfo, 100f) && hitInfo.transform == base.transform)
             {
                 // The hit distance is passed so the coroutine keeps the object that far from the
                 // camera.

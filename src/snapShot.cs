@@ -38,12 +38,14 @@ public void shot() {
 	cam.targetTexture = null;
 	Destroy(rt);
 	var bytes = image.EncodeToPNG();
-	// The file is written only in the editor, into the folder that Start creates.
+	// The file is written, and the saved message shown, only in the editor, into the folder that
+	// Start creates.
 	if (Application.isEditor&&!Application.isWebPlayer){
 		imgPath=scrShotDirPath+"/screenshot"+System.DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss")+".png";
 		System.IO.File.WriteAllBytes(imgPath, bytes);
+		displayMsg=true;
 	}
-	DestroyImmediate(image);		displayMsg=true;
+	DestroyImmediate(image);
 }
 	public void Start () {
 	dS=gameObject.GetComponent<drawStand>();

@@ -28,16 +28,20 @@ public class SandboxTests : Play
 		Assert.Equal("(0.000, 0.000, -1.800)", Assert.Single(Feet()).transform.position.ToString("F3"));
 		Run("key Escape", "move 600 300", "down 1", "up 1");
 		Assert.Single(Feet());
+		Run("press Foo", "move 556 300", "down 1", "up 1");   // Escape cleared the pick: one press picks it again
+		Assert.Equal(2, Feet().Length);
 		Run("press Leg", "move 600 300", "down 1", "up 1");
-		Assert.StartsWith("1\n1\n0\n", GUIHost.Drawn.Single(d => d.rect.x == Screen.width - 30).text);   // the count column
+		Assert.StartsWith("2\n1\n0\n", GUIHost.Drawn.Single(d => d.rect.x == Screen.width - 30).text);   // the count column
 	}
 
 	[Fact]
 	public void DragObjectAndDragVert()
 	{
 		Boot("sandbox");
-		Run("frames 2", "over dragMe", "down 0", "move 600 200", "frames 2", "up 0");
 		GameObject drag = Find("dragMe");
+		Run("frames 2", "click 512 300");   // a left click on the plane leaves dragMe where it is
+		Assert.Equal("(-3.000, 0.500, -2.000)", drag.transform.position.ToString("F3"));
+		Run("over dragMe", "down 0", "move 600 200", "frames 2", "up 0");
 		Vector3 s = Camera.main.WorldToScreenPoint(drag.transform.position);
 		Assert.True(System.Math.Abs(s.x - 600) < 0.01f && System.Math.Abs(s.y - 200) < 0.01f, "dragMe at screen " + s);
 		Camera cam = Camera.main;
