@@ -113,8 +113,10 @@ public class Cameraorbit : MonoBehaviour
         {
             this.distance = Vector3.Distance(this.target.transform.position, base.transform.position);
         }
+        float distance = this.distance;
         this.yStart = base.transform.position.y;
         this.init();
+        this.distance = distance;
     }
 
     public void Update()

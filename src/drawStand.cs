@@ -246,6 +246,9 @@ public class drawStand : MonoBehaviour {
 		int i;
 		for(i=1; i<len; i++){
 			ndiff = Mathf.Abs(val-(float)sortedList[i]);
+			if (ndiff>=diff){
+				break;
+			}
 			diff = ndiff;
 		}
 		if (val==(float)sortedList[0]){
@@ -256,9 +259,8 @@ public class drawStand : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Expects a non-empty list. Because x is set to 1 and y stays 0 before the return, a value
-	/// that differs from the first entry either gives that first entry or reads index -1, so the
-	/// caller must keep lengthSeries filled.
+	/// Expects a non-empty list sorted upwards. With allowNegative a negative value gives the
+	/// negated entry closest to its size.
 	/// </summary>
 	public float findClosestFromList(float val, List<float> sortedList, bool allowNegative){
 		int x = 0;
@@ -268,10 +270,24 @@ public class drawStand : MonoBehaviour {
 		float ndiff = 0f;
 		if (val>=0f || !allowNegative){
 			diff = Mathf.Abs(val-(float)sortedList[0]);
-			x=1;
-			return (val!=(float)sortedList[0])?(ndiff<diff?(x<len?(-val!=(float)sortedList[0]?(ndiff<diff?-(float)sortedList[y-1]:-(float)sortedList[y-1]):val):(float)sortedList[x-1]):(float)sortedList[x-1]):val;
+			for(x=1; x<len; x++){
+				ndiff = Mathf.Abs(val-(float)sortedList[x]);
+				if (ndiff>=diff){
+					break;
+				}
+				diff = ndiff;
+			}
+			return (float)sortedList[x-1];
 		} else {
-			return (val!=(float)sortedList[0])?(ndiff<diff?(x<len?(-val!=(float)sortedList[0]?(ndiff<diff?-(float)sortedList[y-1]:-(float)sortedList[y-1]):val):(float)sortedList[x-1]):(float)sortedList[x-1]):val;
+			diff = Mathf.Abs(-val-(float)sortedList[0]);
+			for(y=1; y<len; y++){
+				ndiff = Mathf.Abs(-val-(float)sortedList[y]);
+				if (ndiff>=diff){
+					break;
+				}
+				diff = ndiff;
+			}
+			return -(float)sortedList[y-1];
 		}
 	}
 
@@ -804,9 +820,11 @@ public class drawStand : MonoBehaviour {
 
 				}
 		
-				// The message timer advances with Time.deltaTime inside OnGUI, which runs several
-				// times per frame, so messages disappear sooner than showMsgTime seconds.
-				warningtime+=Time.deltaTime;
+				// OnGUI runs several times per frame, so the message timer advances on the repaint
+				// alone.
+				if (Event.current.type == EventType.Repaint){
+					warningtime+=Time.deltaTime;
+				}
 				if (warningtime>showMsgTime){
 					showMsg = false;
 					warningtime = 0f;
@@ -829,8 +847,7 @@ public class drawStand : MonoBehaviour {
 
 			listScrollVector = GUI.BeginScrollView(new Rect(0, 44, 290, 383), listScrollVector, new Rect(0, 0, 274, listAreaHeight));
 
-			// names_string splits back into the same order as combinedItemList; items added
-			// through updateExtrasList get a name but no count entry.
+			// names_string splits back into the same order as combinedItemList.
 			string[] names = names_string.Split(new string[]{"\n\n"}, System.StringSplitOptions.None);
 			int row = 0;
 			for( int i = 0; i < combinedItemList.Count; i++ ){
@@ -1176,7 +1193,7 @@ public class drawStand : MonoBehaviour {
 	/// with 2 extra units of vertical room.
 	/// </summary>
 	public void setArea(float wd, float dp, float hx){
-		areaScript.currentBounds.size = new Vector3(wd, dp, hx);
+		areaScript.currentBounds.size = new Vector3(wd, hx, dp);
 		 		areaScript.setScale();
 		 		widthSliderValue = wd;
 		 		depthSliderValue = dp;
@@ -1351,14 +1368,12 @@ public class drawStand : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// Adds the name without a count entry, so itemCount_list becomes shorter than
-	/// combinedItemList.
-	/// </summary>
 	public void updateExtrasList( int indx ) {
 		string newName = extrasNames[indx];
 		if (!combinedItemList.Contains(newName)){
 			combinedItemList.Add(newName);
+			combinedItemNameList.Add(extrasListNames[indx]);
+			itemCount_list.Add(0);
 			
 			listAreaHeight+=12;
 			names_string += "\n\n"+extrasListNames[indx]+":";

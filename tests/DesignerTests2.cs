@@ -77,6 +77,7 @@ public class DesignerTests2 : Designer
 		Place("btnl60", "mainPlane");
 		Run("press btnfeet1", "over standContainer/length4/c1", "frames 1", "move 491.4 345.2", "frames 76", "down 0", "up 0");
 		Place("btnl30g", "627.3 270");
+		Run("send mainPlane updateExtrasList 0");   // an extra part's row, counted from zero
 		var c = Counts();
 		Assert.Equal("1", c["Секция 60 см"]);
 		Assert.Equal("1", c["Угловая 30 градусов уст. м."]);
