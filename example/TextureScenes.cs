@@ -49,6 +49,7 @@ public static class TextureScenes
 		Selectable(Build.Cube("wall", null, new Vector3(0, 2.5f, 6), new Vector3(12, 5, 0.2f), "retex_wall"), "wrapped");
 		Selectable(Build.Cube("box", null, new Vector3(-3, 0.5f, 0), Vector3.one, "boxwrap"), "wrapped");
 		Selectable(Build.Quad("poster", null, new Vector3(-3, 2.5f, 5.85f), new Vector3(2, 1.5f, 1), "poster"), "graphic");
+		Selectable(Build.Cube("shelf", null, new Vector3(1.5f, 0.5f, -3), Vector3.one, "shelf_board", "shelf_side"), "wrapped");
 
 		// right-click to put the page's picture on material slot 1
 		GameObject banner = Build.Cube("banner", null, new Vector3(3, 2.5f, 5.8f), new Vector3(2, 1, 0.1f), "frame", "retex_banner");

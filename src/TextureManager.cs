@@ -306,12 +306,11 @@ public void OnLevelWasLoaded(){
 rotator_script=GameObject.Find("rotator").GetComponent<ObjectRotator>();
 	if (Application.loadedLevel!=0){
 		selectableObjects=new GameObject[0];
-	// Each tag's objects are prepended, ending as wrapped, then graphic, then floorCovering; line
-	// 278 fails if none are tagged.
+	// Each tag's objects are prepended, ending as wrapped, then graphic, then floorCovering.
 	selectableObjects=GameObject.FindGameObjectsWithTag("floorCovering").Concat(selectableObjects).ToArray();
 	selectableObjects=GameObject.FindGameObjectsWithTag("graphic").Concat(selectableObjects).ToArray();
 	selectableObjects=GameObject.FindGameObjectsWithTag("wrapped").Concat(selectableObjects).ToArray();
-	Debug.Log("selectableObjects"+selectableObjects[0].name);
+	if (selectableObjects.Length>0) Debug.Log("selectableObjects"+selectableObjects[0].name);
 		for (int s31=0; s31<selectableObjects.Length; s31++)
 			{	 
 			 selectableObjects[s31].AddComponent<highlight>();

@@ -132,10 +132,10 @@ public partial class highlight : MonoBehaviour
 			this.Textures = (Texture[])array.ToBuiltin(typeof(Texture));
 			this.Materials = (Material[])array2.ToBuiltin(typeof(Material));
 			this.MatInd = (int[])array3.ToBuiltin(typeof(int));
+			this.nb = this.Textures.Length;
 			this.dragWindowRect = new Rect(60f, 60f, 240f, (float)(80 + this.nb * 100));
 			this.texturesRect = new Rect(20f, 30f, 200f, (float)(100 * this.nb));
 			this.paletteRect = new Rect(0f, 0f, 0f, 0f);
-			this.nb = this.Textures.Length;
 			// A lone texture is preselected, because DoMyWindow then reads index sb without any
 			// click.
 			if (this.nb == 1)
@@ -329,9 +329,9 @@ public partial class highlight : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each click toggles selection. Selecting notifies the manager and requests a custom texture
-	/// with the same arguments as the load button. Deselecting restores textures first and then
-	/// clears the manager's selection with null.
+	/// Each click toggles selection. Selecting notifies the manager and, when a texture is chosen,
+	/// requests a custom texture with the same arguments as the load button. Deselecting restores
+	/// textures first and then clears the manager's selection with null.
 	/// </summary>
 	public virtual void OnMouseDown()
 	{
@@ -345,6 +345,11 @@ public partial class highlight : MonoBehaviour
 					base.gameObject
 				};
 				UnityRuntimeServices.Invoke(this.selectionManager, "select", args, typeof(MonoBehaviour));
+				// With several textures (or none) no index is chosen until one is picked in the list.
+				if (this.sb == -1)
+				{
+					return;
+				}
 				object[] args2 = new object[]
 				{
 					this.Textures,

@@ -56,6 +56,10 @@ public class TextureTests : Play
 		Run("press floor2");
 		Assert.Equal("floor2", Tex("floor"));
 		Assert.Contains("SetPref; key = 2;floor;0 val = 1;2", Log);
+		// With two textures none is chosen: the click asks nothing until one is picked.
+		Run("over shelf", "down 0", "up 0", "frames 1");
+		Assert.True(Shown("textures on shelf"));
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	// Uploads (kind 0), floor and wall palette picks (kind 1, 2) come back from PlayerPrefs in a new run.
@@ -74,6 +78,10 @@ public class TextureTests : Play
 		Assert.Equal("floor2", Tex("floor"));
 		Assert.Equal("wide", Tex("poster"));
 		Assert.Equal("wall1", Tex("wall"));
+		// A level with nothing tagged loads without an error.
+		Engine.RegisterLevel(3, () => Build.Obj("rotator"));
+		Run("level 3", "frames 2");
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
