@@ -133,10 +133,15 @@ public IEnumerator takeTexture(string imgName){
 		newImgWWW=new WWW(newImageUrl);
 		downloading=true;
 		yield return newImgWWW;
+		// A failed download changes nothing and stores nothing.
+		if (newImgWWW.error!=null) {downloading=false; requestInProgress=false; yield break;}
+		// Read once: each read of a download's texture makes a new texture.
+		Texture2D newTex=newImgWWW.texture;
+		newImgWWW.Dispose();
 		// Height and width come from the downloaded texture; a zero height would make the ratio
 		// infinite.
-		float th=newImgWWW.texture.height;
-		float tw=newImgWWW.texture.width;
+		float th=newTex.height;
+		float tw=newTex.width;
 			// The square roots keep x*y at 1, so the mesh keeps its area: a 400x100 image gives
 			// x=2, y=0.5.
 			imgratio.x=Mathf.Sqrt(tw/th);
@@ -147,11 +152,11 @@ public IEnumerator takeTexture(string imgName){
 		
 	// The texture goes into both arrays and the GUI content passed in getCustomTexture, so the
 	// caller's palette views update in place.
-	gCT_Tex0[gCT_sb]=newImgWWW.texture;
-	gCT_Mat.mainTexture=newImgWWW.texture;	
+	gCT_Tex0[gCT_sb]=newTex;
+	gCT_Mat.mainTexture=newTex;	
 	gCT_Mat.mainTextureScale = Vector2.one;	
-	gCT_Tex1[gCT_ind]=newImgWWW.texture;	
-	gCT_guiTex.image=newImgWWW.texture;	
+	gCT_Tex1[gCT_ind]=newTex;	
+	gCT_guiTex.image=newTex;	
 		downloading=false;
 		// Prefix "0" marks an uploaded image; GetPreferences also reads "1" as a floor palette
 		// index and "2" as a wall palette index.

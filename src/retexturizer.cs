@@ -136,14 +136,19 @@ public class retexturizer : MonoBehaviour {
 			texScrollSpeed=-0.3f;
 			yield return newImgWWW;
 			texScrollSpeed=0;
-			float ths=newImgWWW.texture.height;
-			float tws=newImgWWW.texture.width;
+			// A failed download changes nothing.
+			if (newImgWWW.error!=null) {downloading=false; requestInProgress=false; yield break;}
+			// Read once: each read of a download's texture makes a new texture.
+			Texture2D newTex=newImgWWW.texture;
+			newImgWWW.Dispose();
+			float ths=newTex.height;
+			float tws=newTex.width;
 			// Same square-root scaling as in rescaleTest, which keeps the mesh area fixed while
 			// matching the image aspect.
 			imgratio.x=Mathf.Sqrt(tws/ths);
 			imgratio.y=Mathf.Sqrt(ths/tws);
 			UnityRuntimeServices.Invoke(this.GetComponent("Bendmod2"), "meshscale", new object[]{imgratio}, typeof(MonoBehaviour));
-			this.renderer.materials[1].mainTexture=newImgWWW.texture;
+			this.renderer.materials[1].mainTexture=newTex;
 			downloading=false;
 			requestInProgress=false;
 		}

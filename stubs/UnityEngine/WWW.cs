@@ -7,7 +7,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	public class WWW {
+	public class WWW : IDisposable {
 		volatile bool done;
 		volatile float got;
 		byte[] data;
@@ -33,6 +33,9 @@ namespace UnityEngine {
 				return tex;
 			}
 		}
+
+		// Lets the download go; a texture already read from it stays.
+		public void Dispose() { data = null; }
 
 		public WWW(string url) {
 			this.url = url;
