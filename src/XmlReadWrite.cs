@@ -130,7 +130,7 @@ public class XmlReadWrite : MonoBehaviour
         areaScript.startupMode = false;
 
         // buildupArea holds areaMin, areaMax and an optional hmax. The stand size is max minus min
-        // on x and y, e.g. min 0;0;0 and max 6;4;0 gives a 6 by 4 area.
+        // on x and z, e.g. min 0;0;0 and max 6;0;4 gives a 6 by 4 area.
         XmlNode buldupArea = xmlDoc.GetElementsByTagName("buildupArea")[0];
         if (buldupArea != null)
         {
@@ -151,7 +151,7 @@ public class XmlReadWrite : MonoBehaviour
             {
                 hmax = 8;
             }
-            dS.setArea(areaSize.x - areaCenter.x, areaSize.y - areaCenter.y, hmax); //Выставляем габариты стенда
+            dS.setArea(areaSize.x - areaCenter.x, areaSize.z - areaCenter.z, hmax); //Выставляем габариты стенда
         }
 
         // Tag names are matched against prefab names by index, so prefabNames and prefabs must

@@ -226,8 +226,8 @@ public class builtupAreaSetup : MonoBehaviour {
 	/// </summary>
 	public void  setScale (){
 		scx = currentBounds.max.x - currentBounds.min.x;
-		scy = currentBounds.max.y - currentBounds.min.y;
-		float scz = currentBounds.max.z - currentBounds.min.z;
+		scy = currentBounds.max.z - currentBounds.min.z;
+		float scz = currentBounds.max.y - currentBounds.min.y;
 		
 		transform.localScale = new Vector3(scx/2.0f,scy/2.0f,1);
 		heightcube.transform.localScale = new Vector3(scx/2.0f,scy/2.0f,0.5f*scz);

@@ -1176,7 +1176,7 @@ public class drawStand : MonoBehaviour {
 	/// with 2 extra units of vertical room.
 	/// </summary>
 	public void setArea(float wd, float dp, float hx){
-		areaScript.currentBounds.size = new Vector3(wd, dp, hx);
+		areaScript.currentBounds.size = new Vector3(wd, hx, dp);
 		 		areaScript.setScale();
 		 		widthSliderValue = wd;
 		 		depthSliderValue = dp;

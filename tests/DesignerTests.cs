@@ -130,6 +130,10 @@ public class DesignerTests : Designer
 		Assert.True(Shown("8.0м") && Shown("6.0м") && Shown("4.0м"));
 		Near(new Vector3(3.9975f, 3, 1), Find("mainPlane").transform.localScale);   // 7.995 m (0.015 steps) by 6 m
 		Near(new Vector3(39.975f, 22, 30), StandScript.areaBounds.size);
+		Near(new Vector3(7.995f, 4, 6), Find("mainPlane").GetComponent<builtupAreaSetup>().currentBounds.size);   // height on y, depth on z
+		// saved and opened again, the area keeps its depth
+		Run("press btnproject", "press btnsave", "frames 1", "press btnproject", "press btnopen", "click 650 473", "press Open", "frames 3");
+		Near(new Vector3(39.975f, 22, 30), StandScript.areaBounds.size);
 	}
 
 	[Fact]
