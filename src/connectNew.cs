@@ -176,9 +176,9 @@ public class connectNew : MonoBehaviour {
 	
 	public IEnumerator testInterception ()
 	{
-		// Requires ghost to be set. Each frame the ghost still reports an interception, it is
-		// destroyed again.
-		while (((manipulate)ghost.GetComponentInChildren(typeof(manipulate)))
+		// Requires ghost to be set. While the ghost lives and reports an interception, it is
+		// destroyed; the loop ends once it is gone.
+		while (ghost != null && ((manipulate)ghost.GetComponentInChildren(typeof(manipulate)))
 			.GetInterception())
 		{
 			Destroy(ghost);

@@ -175,9 +175,9 @@ public class manipulate : MonoBehaviour {
 		if (elem_ind<100){
 			if (holdersMode){
 				// Indices 11 to 30 are the frames that take holders; they only become clickable
-				// when tilted so that x modulo 180 is 90.
+				// when tilted so that x, rounded to whole degrees, modulo 180 is 90.
 				if (elem_ind>=11 && elem_ind<=30){ // Если это светильник и выбранный режим такой же
-					if ((this.transform.parent.transform.rotation.eulerAngles.x % 180)==90){
+					if ((Mathf.Round(this.transform.parent.transform.rotation.eulerAngles.x) % 180)==90){
 						GetComponent<Renderer>().enabled=true;
 						GetComponent<Collider>().enabled=true;
 						// selection[3] picks which holder prefab is placed.
