@@ -100,6 +100,9 @@ public class ImageFileFinder : MonoBehaviour
 				filePath += string.Empty + pathChar;
 		}
 		selectedPath = -1;
+		// A name picked in the old folder is not in the new one; a name typed for saving goes with it.
+		if (fileType != FileType.Save)
+			fileName = string.Empty;
 		// Shows the new folder's content and path list.
 		GetCurrentFileInfo();
 	}
@@ -113,6 +116,8 @@ public class ImageFileFinder : MonoBehaviour
 			fileWindowOpen = isWindowOpened = false;
 			selectedFileNumber = oldSelectedFileNumber = -1;
 			fileName = string.Empty;
+			if (objectToSendTo==null)
+				objectToSendTo = gameObject;
 			objectToSendTo.SendMessage("FileWindowClosed", SendMessageOptions.DontRequireReceiver);
 			enabled = false;			
 		}
@@ -315,11 +320,12 @@ public class ImageFileFinder : MonoBehaviour
 	
 	void EscapeHit()
 	{
-		// Escape answers a message window as cancelled; otherwise it only clears fileWindowOpen.
+		// Escape answers a message window as cancelled; otherwise it closes the file window as
+		// Cancel does.
 		if (showMessageWindow)
 			CloseMessageWindow (false);
 		else
-			fileWindowOpen = false;
+			CloseFileWindow();
 	}
 	
 	void FileWindowKeys()
@@ -733,12 +739,12 @@ public class ImageFileFinder : MonoBehaviour
 	public void setPath(string thisPath)
 	{
 		filePath = thisPath;
-		// The separator is appended before any slash replacement.
-		if (!filePath.EndsWith (pathChar.ToString()))
-			filePath += string.Empty + pathChar;
 		// fix our slash direction just in case (this could happen if you pass this function from another platform)
 		if (windowsSystem)
 			filePath = filePath.Replace ("/", "\\");
+		// The separator is appended after the slash replacement, so a trailing slash counts.
+		if (!filePath.EndsWith (pathChar.ToString()))
+			filePath += string.Empty + pathChar;
 	}
 
 	/// <summary>

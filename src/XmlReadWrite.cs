@@ -369,11 +369,11 @@ public class XmlReadWrite : MonoBehaviour
                     {
                         XmlElement parentElement = xmlDoc.CreateElement("parentElement");
                         parentElement.SetAttribute("name", child.name);
-                        XmlElement childElement = xmlDoc.CreateElement("childElement");
-                        // One childElement is shared by all grandchildren of an edge, so its name
-                        // attribute ends up holding the last grandchild's name.
+                        // Each grandchild of an edge, e.g. each banner on it, gets its own
+                        // childElement, which recreateFromXml rebuilds one by one.
                         foreach (Transform childrenchild in child)
                         {
+                            XmlElement childElement = xmlDoc.CreateElement("childElement");
                             childElement.SetAttribute("name", childrenchild.name);
                             XmlElement childPosition = xmlDoc.CreateElement("childPosition");
                             Vector3 cPos = childrenchild.transform.position;

@@ -62,10 +62,13 @@ public class DesignerTests2 : Designer
 		GameObject front = Find(Front);
 		Assert.Equal("logo", Tex(front).name);
 		Assert.EndsWith("BannerImages/logo.png", front.GetComponent<bannerScript>().texturePath);
-		// Cancel puts the old texture back.
-		Run("over " + Front, "down 0", "up 0", "press Cancel", "frames 1");
-		Assert.Equal("logo", Tex(front).name);
-		Assert.False(ImageFileFinder.isWindowOpened);
+		// Cancel, and Escape, put the old texture back.
+		foreach (string close in new[] { "press Cancel", "key Escape" })
+		{
+			Run("over " + Front, "down 0", "up 0", close, "frames 1");
+			Assert.Equal("logo", Tex(front).name);
+			Assert.False(ImageFileFinder.isWindowOpened);
+		}
 	}
 
 	// Parts placed one by one, then the list from the project menu: each part, 4 screws and 4 nuts a section or
@@ -103,6 +106,17 @@ public class DesignerTests2 : Designer
 		Assert.Equal("Banner_0.600x1.034", (string)banner.Attribute("name"));
 		Assert.EndsWith("BannerImages/logo.png", banner.Element("childTexture").Value);
 		Assert.Contains(GUIHost.Drawn, r => r.style == "screenshot" && r.text.Contains(file));
+		// a second banner on the same edge: opened and saved again, the edge keeps both
+		XElement other = new XElement(banner);
+		other.Element("childPosition").Value = "3.000;5.000;-1.000";
+		banner.AddAfterSelf(other);
+		root.Document.Save(file);
+		Open();
+		File.Delete(file);
+		Save();
+		var saved = XDocument.Load(Directory.GetFiles(Path.Combine(Dir, "screenshots"), "scene*.xml").Single()).Descendants("childElement");
+		Assert.Equal(new[] { 2 }, saved.GroupBy(e => e.Parent).Select(g => g.Count()));
+		Assert.Contains(saved, e => e.Element("childPosition").Value == "3.000;5.000;-1.000");
 	}
 
 	// The saved stand opened over another stand on another area gives the same stand, area and counts.
@@ -292,6 +306,10 @@ public class DesignerTests2 : Designer
 	public void FileWindow_ShowsOnlyItsFiles_AndChangesFolder()
 	{
 		Preset();
+		// a window opened with no receiver set closes on Cancel
+		Run("send FileIO OpenFileWindow", "press Cancel", "frames 1");
+		Assert.False(ImageFileFinder.isWindowOpened);
+		Assert.DoesNotContain("Exception", Log);
 		Png("BannerImages/logo.png");
 		Png("BannerImages/sub/inner.jpg");
 		File.WriteAllText(Path.Combine(Dir, "BannerImages", "notes.txt"), "x");
@@ -301,8 +319,8 @@ public class DesignerTests2 : Designer
 		// a folder row opened: its content shows
 		Run("press sub", "press Open", "frames 1");
 		Assert.Equal(new[] { "inner.jpg" }, Rows());
-		// the path popup: the parent's entry opens it again
-		Run("press popupButton", "frames 1", "press BannerImages", "frames 1");
+		// the path popup: the parent's entry opens it again, and Return opens no file picked in the other folder
+		Run("press inner.jpg", "press popupButton", "frames 1", "press BannerImages", "frames 1", "key Return", "frames 1");
 		Assert.Equal(new[] { "sub", "logo.png" }, Rows());
 		Run("press Cancel", "frames 1");
 		// the stand's window lists only *.xml
