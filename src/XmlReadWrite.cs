@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 using System.Collections.Generic;
 using UnityEngine;
@@ -333,11 +334,11 @@ public class XmlReadWrite : MonoBehaviour
         XmlElement areaMin = xmlDoc.CreateElement("areaMin");
         XmlElement areaMax = xmlDoc.CreateElement("areaMax");
         XmlElement hMax = xmlDoc.CreateElement("hmax");
-        // Coordinates are written in the current culture's format. The reader splits on ';', so a
-        // culture that uses ';' in numbers would break loading.
-        areaMin.InnerText = areaScript.currentBounds.min.x.ToString(".0000000") + ";" + areaScript.currentBounds.min.y.ToString(".0000000") + ";" + areaScript.currentBounds.min.z.ToString(".0000000"); ;
-        areaMax.InnerText = areaScript.currentBounds.max.x.ToString(".0000000") + ";" + areaScript.currentBounds.max.y.ToString(".0000000") + ";" + areaScript.currentBounds.max.z.ToString(".0000000"); ;
-        hMax.InnerText = dS.hmax.ToString(".0000000");
+        // Numbers are written with a decimal point whatever the player's culture, as the reader
+        // parses them; it splits on ';'.
+        areaMin.InnerText = areaScript.currentBounds.min.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.min.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.min.z.ToString(".0000000", CultureInfo.InvariantCulture); ;
+        areaMax.InnerText = areaScript.currentBounds.max.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.max.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.max.z.ToString(".0000000", CultureInfo.InvariantCulture); ;
+        hMax.InnerText = dS.hmax.ToString(".0000000", CultureInfo.InvariantCulture);
         buldupArea.AppendChild(areaMin);
         buldupArea.AppendChild(areaMax);
         buldupArea.AppendChild(hMax);
@@ -356,10 +357,10 @@ public class XmlReadWrite : MonoBehaviour
                 XmlElement obj = xmlDoc.CreateElement(objectName);
                 XmlElement position = xmlDoc.CreateElement("position");
                 Vector3 pos = prefabTransform.transform.position;
-                position.InnerText = pos.x.ToString(".0000000") + ";" + pos.y.ToString(".0000000") + ";" + pos.z.ToString(".0000000");
+                position.InnerText = pos.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + pos.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + pos.z.ToString(".0000000", CultureInfo.InvariantCulture);
                 XmlElement rotation = xmlDoc.CreateElement("rotation");
                 Vector3 rot = prefabTransform.transform.rotation.eulerAngles;
-                rotation.InnerText = rot.x.ToString(".0000000") + ";" + rot.y.ToString(".0000000") + ";" + rot.z.ToString(".0000000");
+                rotation.InnerText = rot.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + rot.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + rot.z.ToString(".0000000", CultureInfo.InvariantCulture);
                 obj.AppendChild(position);
                 obj.AppendChild(rotation);
                 //Заполняем дочерние элементы
@@ -377,7 +378,7 @@ public class XmlReadWrite : MonoBehaviour
                             childElement.SetAttribute("name", childrenchild.name);
                             XmlElement childPosition = xmlDoc.CreateElement("childPosition");
                             Vector3 cPos = childrenchild.transform.position;
-                            childPosition.InnerText = cPos.x.ToString(".000") + ";" + cPos.y.ToString(".000") + ";" + cPos.z.ToString(".000");
+                            childPosition.InnerText = cPos.x.ToString(".000", CultureInfo.InvariantCulture) + ";" + cPos.y.ToString(".000", CultureInfo.InvariantCulture) + ";" + cPos.z.ToString(".000", CultureInfo.InvariantCulture);
                             XmlElement childRotation = xmlDoc.CreateElement("childRotation");
                             Vector3 cRot = childrenchild.transform.rotation.eulerAngles;
                             // Edge child rotations are rounded to whole degrees, and positions are

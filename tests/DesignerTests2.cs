@@ -97,7 +97,13 @@ public class DesignerTests2 : Designer
 		Png("BannerImages/logo.png");
 		Hang();
 		Print(Front);
+		List<string> stand = Stand();
+		// saved on a player whose numbers have a decimal comma
+		CultureInfo was = CultureInfo.CurrentCulture, comma = (CultureInfo)was.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		CultureInfo.CurrentCulture = comma;
 		Save();
+		CultureInfo.CurrentCulture = was;
 		string file = Directory.GetFiles(Path.Combine(Dir, "screenshots"), "scene*.xml").Single();
 		XElement root = XDocument.Load(file).Root;
 		Assert.NotNull(root.Element("buildupArea").Element("hmax"));
@@ -112,6 +118,7 @@ public class DesignerTests2 : Designer
 		banner.AddAfterSelf(other);
 		root.Document.Save(file);
 		Open();
+		Assert.Empty(stand.Except(Stand()));
 		File.Delete(file);
 		Save();
 		var saved = XDocument.Load(Directory.GetFiles(Path.Combine(Dir, "screenshots"), "scene*.xml").Single()).Descendants("childElement");
