@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 [System.Serializable]
@@ -70,7 +71,7 @@ public class bannerEdge : MonoBehaviour
                 dS.removeFromList(new string[] { tr.name });
                 // The name is rebuilt from the world scale divided by 5, matching the size format
                 // that recreateFromXml parses.
-                tr.name = "Banner_" + (tr.lossyScale.z / 5 ).ToString("0.000") + "x" + (tr.lossyScale.x / 5).ToString("0.000");
+                tr.name = "Banner_" + (tr.lossyScale.z / 5 ).ToString("0.000", CultureInfo.InvariantCulture) + "x" + (tr.lossyScale.x / 5).ToString("0.000", CultureInfo.InvariantCulture);
                 dS.updateItemList(tr.name, tr.name);
                 lastBanner.GetComponentInChildren<bannerScript>().listName = tr.name;
                 dS.countItems(tr.gameObject);
@@ -148,9 +149,9 @@ public class bannerEdge : MonoBehaviour
                     float scaleZ = 1 / transform.localScale.z *
                     (1 / transform.parent.localScale.z);
 
-                    // The size is stored divided by 5, e.g. a length of 2 and a height of 1.5 give
-                    // "_0.400x0.300".
-                    string aClass = "_" + (length_child / 5).ToString("0.000") + "x" + (heigth_child / 5).ToString("0.000");
+                    // The size is stored divided by 5 with a decimal point whatever the player's
+                    // culture, e.g. a length of 2 and a height of 1.5 give "_0.400x0.300".
+                    string aClass = "_" + (length_child / 5).ToString("0.000", CultureInfo.InvariantCulture) + "x" + (heigth_child / 5).ToString("0.000", CultureInfo.InvariantCulture);
                     childBannerName = childBanner.name + aClass;
                     childBannerName = childBannerName.Replace ("(Clone)", string.Empty);
                     childBanner.name = childBannerName;

@@ -96,13 +96,13 @@ public class DesignerTests2 : Designer
 	{
 		Preset();
 		Png("BannerImages/logo.png");
-		Hang();
-		Print(Front);
-		List<string> stand = Stand();
-		// saved on a player whose numbers have a decimal comma
+		// hung and saved on a player whose numbers have a decimal comma
 		CultureInfo was = CultureInfo.CurrentCulture, comma = (CultureInfo)was.Clone();
 		comma.NumberFormat.NumberDecimalSeparator = ",";
 		CultureInfo.CurrentCulture = comma;
+		Hang();
+		Print(Front);
+		List<string> stand = Stand();
 		Save();
 		CultureInfo.CurrentCulture = was;
 		string file = Directory.GetFiles(Path.Combine(Dir, "screenshots"), "scene*.xml").Single();
