@@ -100,7 +100,7 @@ public class ImageFileFinder : MonoBehaviour
 				filePath += string.Empty + pathChar;
 		}
 		selectedPath = -1;
-		// A name picked in the old folder is not in the new one; a name typed for saving goes with it.
+		// A name picked in the old folder is not in the new one; a name typed for saving is kept.
 		if (fileType != FileType.Save)
 			fileName = string.Empty;
 		// Shows the new folder's content and path list.

@@ -264,7 +264,6 @@ public class drawStand : MonoBehaviour {
 	/// </summary>
 	public float findClosestFromList(float val, List<float> sortedList, bool allowNegative){
 		int x = 0;
-		int y = 0;
 		int len = sortedList.Count;
 		float diff = 0f;
 		float ndiff = 0f;
@@ -279,15 +278,7 @@ public class drawStand : MonoBehaviour {
 			}
 			return (float)sortedList[x-1];
 		} else {
-			diff = Mathf.Abs(-val-(float)sortedList[0]);
-			for(y=1; y<len; y++){
-				ndiff = Mathf.Abs(-val-(float)sortedList[y]);
-				if (ndiff>=diff){
-					break;
-				}
-				diff = ndiff;
-			}
-			return -(float)sortedList[y-1];
+			return -findClosestFromList(-val, sortedList, false);
 		}
 	}
 
