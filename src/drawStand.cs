@@ -259,24 +259,12 @@ public class drawStand : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Expects a non-empty list sorted upwards. With allowNegative a negative value gives the
-	/// negated entry closest to its size.
+	/// Expects a list of two or more entries sorted upwards. With
+	/// allowNegative a negative value gives the negated entry closest to its size.
 	/// </summary>
 	public float findClosestFromList(float val, List<float> sortedList, bool allowNegative){
-		int x = 0;
-		int len = sortedList.Count;
-		float diff = 0f;
-		float ndiff = 0f;
 		if (val>=0f || !allowNegative){
-			diff = Mathf.Abs(val-(float)sortedList[0]);
-			for(x=1; x<len; x++){
-				ndiff = Mathf.Abs(val-(float)sortedList[x]);
-				if (ndiff>=diff){
-					break;
-				}
-				diff = ndiff;
-			}
-			return (float)sortedList[x-1];
+			return findClosest(val, sortedList);
 		} else {
 			return -findClosestFromList(-val, sortedList, false);
 		}
