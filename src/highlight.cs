@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityScript.Lang;
 
 [Serializable]
-public partial class highlight : MonoBehaviour
+public class highlight : MonoBehaviour
 {
 	private bool cont;
 
@@ -106,83 +106,63 @@ public partial class highlight : MonoBehaviour
 	public virtual void assortTextures()
 	{
 		Debug.Log("assort");
-		this.originalColors = new Color[checked(this.n)];
-		this.materialTextures = new Texture[checked(this.n)];
-		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-		UnityScript.Lang.Array array2 = new UnityScript.Lang.Array();
-		UnityScript.Lang.Array array3 = new UnityScript.Lang.Array();
-		int num = 0;
-		int num2 = checked(this.n - 1);
-		checked
+		this.originalColors = new Color[this.n];
+		this.materialTextures = new Texture[this.n];
+		UnityScript.Lang.Array textures = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array materials = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array slots = new UnityScript.Lang.Array();
+		for (int i = 0; i < this.n; i++)
 		{
-			for (int i = num; i <= num2; i++)
+			// Colours and textures are saved for all n slots, untextured ones included, so
+			// unhighlight can restore every slot by index.
+			this.originalColors[i] = this.originalMaterials[i].color;
+			Texture texture = this.originalMaterials[i].mainTexture;
+			this.materialTextures[i] = this.originalMaterials[i].mainTexture;
+			if (texture != null)
 			{
-				// Colours and textures are saved for all n slots, untextured ones included, so
-				// unhighlight can restore every slot by index.
-				this.originalColors[i] = this.originalMaterials[i].color;
-				Texture texture = this.originalMaterials[i].mainTexture;
-				this.materialTextures[i] = this.originalMaterials[i].mainTexture;
-				if (texture != null)
-				{
-					array.Push(texture);
-					array2.Push(this.originalMaterials[i]);
-					array3.Push(i);
-				}
-			}
-			this.Textures = (Texture[])array.ToBuiltin(typeof(Texture));
-			this.Materials = (Material[])array2.ToBuiltin(typeof(Material));
-			this.MatInd = (int[])array3.ToBuiltin(typeof(int));
-			this.nb = this.Textures.Length;
-			this.dragWindowRect = new Rect(60f, 60f, 240f, (float)(80 + this.nb * 100));
-			this.texturesRect = new Rect(20f, 30f, 200f, (float)(100 * this.nb));
-			this.paletteRect = new Rect(0f, 0f, 0f, 0f);
-			// A lone texture is preselected, because DoMyWindow then reads index sb without any
-			// click.
-			if (this.nb == 1)
-			{
-				this.sb = 0;
-			}
-			this.textureSelector = new GUIContent[checked(this.nb)];
-			int num3 = 0;
-			int num4 = checked(this.nb - 1);
-			checked
-			{
-				for (int j = num3; j <= num4; j++)
-				{
-					// The label shows the tiled size, e.g. a 512 x 256 texture with scale (2, 1)
-					// reads " 1024 x 256".
-					int num5 = (int)((float)this.Textures[j].width * this.Materials[j].mainTextureScale.x);
-					int num6 = (int)((float)this.Textures[j].height * this.Materials[j].mainTextureScale.y);
-					this.textureSelector[j] = new GUIContent(" " + num5 + " x " + num6, this.Textures[j]);
-				}
-				this.nf = this.floorpalette.Length;
-				this.floorSelector = new GUIContent[checked(this.nf)];
-				int num7 = 0;
-				int num8 = checked(this.nf - 1);
-				checked
-				{
-					for (int k = num7; k <= num8; k++)
-					{
-						this.floorSelector[k] = new GUIContent(this.floorpalette[k].name, this.floorpalette[k]);
-					}
-					this.nw = this.wallpalette.Length;
-					this.wallSelector = new GUIContent[checked(this.nw)];
-					int num9 = 0;
-					int num10 = checked(this.nw - 1);
-					checked
-					{
-						for (int l = num9; l <= num10; l++)
-						{
-							this.wallSelector[l] = new GUIContent(this.wallpalette[l].name, this.wallpalette[l]);
-						}
-						// Looked up by type name, so this is null when that component is absent.
-						this.screenshotgrabber = this.selectionManager.gameObject.GetComponent("ScreenshotPro1");
-						// OnMouseDown ignores clicks until this is set.
-						this.initialized = true;
-					}
-				}
+				textures.Push(texture);
+				materials.Push(this.originalMaterials[i]);
+				slots.Push(i);
 			}
 		}
+		this.Textures = (Texture[])textures.ToBuiltin(typeof(Texture));
+		this.Materials = (Material[])materials.ToBuiltin(typeof(Material));
+		this.MatInd = (int[])slots.ToBuiltin(typeof(int));
+		this.nb = this.Textures.Length;
+		this.dragWindowRect = new Rect(60f, 60f, 240f, 80 + this.nb * 100);
+		this.texturesRect = new Rect(20f, 30f, 200f, 100 * this.nb);
+		this.paletteRect = new Rect(0f, 0f, 0f, 0f);
+		// A lone texture is preselected, because DoMyWindow then reads index sb without any
+		// click.
+		if (this.nb == 1)
+		{
+			this.sb = 0;
+		}
+		this.textureSelector = new GUIContent[this.nb];
+		for (int j = 0; j < this.nb; j++)
+		{
+			// The label shows the tiled size, e.g. a 512 x 256 texture with scale (2, 1)
+			// reads " 1024 x 256".
+			int width = (int)(this.Textures[j].width * this.Materials[j].mainTextureScale.x);
+			int height = (int)(this.Textures[j].height * this.Materials[j].mainTextureScale.y);
+			this.textureSelector[j] = new GUIContent(" " + width + " x " + height, this.Textures[j]);
+		}
+		this.nf = this.floorpalette.Length;
+		this.floorSelector = new GUIContent[this.nf];
+		for (int k = 0; k < this.nf; k++)
+		{
+			this.floorSelector[k] = new GUIContent(this.floorpalette[k].name, this.floorpalette[k]);
+		}
+		this.nw = this.wallpalette.Length;
+		this.wallSelector = new GUIContent[this.nw];
+		for (int l = 0; l < this.nw; l++)
+		{
+			this.wallSelector[l] = new GUIContent(this.wallpalette[l].name, this.wallpalette[l]);
+		}
+		// Looked up by type name, so this is null when that component is absent.
+		this.screenshotgrabber = this.selectionManager.gameObject.GetComponent("ScreenshotPro1");
+		// OnMouseDown ignores clicks until this is set.
+		this.initialized = true;
 	}
 
 	/// <summary>
@@ -196,7 +176,7 @@ public partial class highlight : MonoBehaviour
 		{
 			// The button sits below the list, which uses 100 px per texture, e.g. y = 340 for
 			// three textures.
-			if (GUI.Button(new Rect(40f, (float)(100 * this.nb + 40), 160f, 20f), this.Load_your_own[this.lang]))
+			if (GUI.Button(new Rect(40f, 100 * this.nb + 40, 160f, 20f), this.Load_your_own[this.lang]))
 			{
 				object[] args = new object[]
 				{
@@ -220,22 +200,22 @@ public partial class highlight : MonoBehaviour
 		// every pass.
 		if (GUI.changed || this.nb == 1)
 		{
-			int num = this.texturesContain(this.floorpalette, this.Textures[this.sb]);
+			int floorIndex = this.texturesContain(this.floorpalette, this.Textures[this.sb]);
 			// Mode 1 is the floor palette, 2 the wall palette and 0 neither. p_ind is -1 when the
 			// current texture is in no palette. Material names need at least five characters,
 			// since Substring(0, 5) throws on shorter ones.
-			if (num != -1 || this.Materials[this.sb].name.Substring(0, 5) == "floor")
+			if (floorIndex != -1 || this.Materials[this.sb].name.Substring(0, 5) == "floor")
 			{
 				this.mode = 1;
-				this.p_ind = num;
+				this.p_ind = floorIndex;
 			}
 			else
 			{
-				int num2 = this.texturesContain(this.wallpalette, this.Textures[this.sb]);
-				if (num2 != -1 || this.Materials[this.sb].name.Substring(0, 5) == "retex")
+				int wallIndex = this.texturesContain(this.wallpalette, this.Textures[this.sb]);
+				if (wallIndex != -1 || this.Materials[this.sb].name.Substring(0, 5) == "retex")
 				{
 					this.mode = 2;
-					this.p_ind = num2;
+					this.p_ind = wallIndex;
 				}
 				else
 				{
@@ -254,9 +234,8 @@ public partial class highlight : MonoBehaviour
 	/// </summary>
 	public virtual void doPalette(GUIContent[] palette)
 	{
-		int num = palette.Length;
-		this.scrollViewVector = GUI.BeginScrollView(this.paletteRect, this.scrollViewVector, new Rect(0f, 0f, 60f, (float)(40 * num)));
-		this.p_ind = GUI.SelectionGrid(new Rect(0f, 0f, 60f, (float)(40 * num)), this.p_ind, palette, 1, "btn1");
+		this.scrollViewVector = GUI.BeginScrollView(this.paletteRect, this.scrollViewVector, new Rect(0f, 0f, 60f, 40 * palette.Length));
+		this.p_ind = GUI.SelectionGrid(new Rect(0f, 0f, 60f, 40 * palette.Length), this.p_ind, palette, 1, "btn1");
 		if (GUI.changed)
 		{
 			// The pick goes into every copy: the selector list, the live material, and
@@ -270,13 +249,13 @@ public partial class highlight : MonoBehaviour
 			this.textureSelector[this.sb].image = palette[this.p_ind].image;
 			// The key is "level;object;materialSlot" and the value "mode;paletteIndex", e.g.
 			// "2;chair;1" with "1;4".
-			string text = Application.loadedLevel.ToString() + ";" + base.name + ";" + this.MatInd[this.sb].ToString();
-			string text2 = this.mode.ToString() + ";" + this.p_ind.ToString();
-			Debug.Log(text);
+			string key = Application.loadedLevel.ToString() + ";" + base.name + ";" + this.MatInd[this.sb].ToString();
+			string value = this.mode.ToString() + ";" + this.p_ind.ToString();
+			Debug.Log(key);
 			object[] args = new object[]
 			{
-				text,
-				text2
+				key,
+				value
 			};
 			UnityRuntimeServices.Invoke(this.selectionManager, "SetPreferences", args, typeof(MonoBehaviour));
 		}
@@ -382,7 +361,7 @@ public partial class highlight : MonoBehaviour
 	public virtual int texturesContain(Texture[] arr, Texture element)
 	{
 		int length = arr.Length;
-		for (int i = 0; i < length; i = checked(i + 1))
+		for (int i = 0; i < length; i++)
 		{
 			if (arr[i] == element)
 			{
@@ -398,28 +377,23 @@ public partial class highlight : MonoBehaviour
 	/// </summary>
 	public virtual void unhighlight()
 	{
-		int num = 0;
-		int num2 = checked(this.n - 1);
-		checked
+		for (int i = 0; i < this.n; i++)
 		{
-			for (int i = num; i <= num2; i++)
+			this.originalMaterials[i].mainTexture = this.materialTextures[i];
+			// Only textures from neither palette get their tiling reset to (1, 1). Palette
+			// textures and empty slots keep their scale.
+			if (this.materialTextures[i] != null && this.texturesContain(this.wallpalette, this.materialTextures[i]) == -1 && this.texturesContain(this.floorpalette, this.materialTextures[i]) == -1)
 			{
-				this.originalMaterials[i].mainTexture = this.materialTextures[i];
-				// Only textures from neither palette get their tiling reset to (1, 1). Palette
-				// textures and empty slots keep their scale.
-				if (this.materialTextures[i] != null && this.texturesContain(this.wallpalette, this.materialTextures[i]) == -1 && this.texturesContain(this.floorpalette, this.materialTextures[i]) == -1)
-				{
-					this.originalMaterials[i].mainTextureScale = Vector2.one;
-				}
+				this.originalMaterials[i].mainTextureScale = Vector2.one;
 			}
-			// The property is read by name. The grabber is re-enabled only when its
-			// enableOnLevLoad is true.
-			if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(this.screenshotgrabber, "enableOnLevLoad")))
-			{
-				RuntimeServices.SetProperty(this.screenshotgrabber, "enabled", true);
-			}
-			this.selected = false;
-			this.mode = -1;
 		}
+		// The property is read by name. The grabber is re-enabled only when its
+		// enableOnLevLoad is true.
+		if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(this.screenshotgrabber, "enableOnLevLoad")))
+		{
+			RuntimeServices.SetProperty(this.screenshotgrabber, "enabled", true);
+		}
+		this.selected = false;
+		this.mode = -1;
 	}
 }
