@@ -10,8 +10,8 @@ public class hxConverter : MonoBehaviour
 	/// </summary>
 	public virtual string GetHex(int @decimal)
 	{
-		string text = "0123456789ABCDEF";
-		return string.Empty + string.Empty + checked(text[@decimal]);
+		string digits = "0123456789ABCDEF";
+		return string.Empty + digits[@decimal];
 	}
 
 	/// <summary>
@@ -99,14 +99,14 @@ public class hxConverter : MonoBehaviour
 	/// </summary>
 	public virtual Color HexToRGB(string color)
 	{
-		float num = ((float)this.HexToInt(color[1]) + (float)this.HexToInt(color[0]) * 16f) / 255f;
-		float num2 = ((float)this.HexToInt(color[3]) + (float)this.HexToInt(color[2]) * 16f) / 255f;
-		float num3 = ((float)this.HexToInt(color[5]) + (float)this.HexToInt(color[4]) * 16f) / 255f;
+		float r = (this.HexToInt(color[1]) + this.HexToInt(color[0]) * 16f) / 255f;
+		float g = (this.HexToInt(color[3]) + this.HexToInt(color[2]) * 16f) / 255f;
+		float b = (this.HexToInt(color[5]) + this.HexToInt(color[4]) * 16f) / 255f;
 		return new Color
 		{
-			r = num,
-			g = num2,
-			b = num3,
+			r = r,
+			g = g,
+			b = b,
 			a = 1f
 		};
 	}
@@ -122,24 +122,15 @@ public class hxConverter : MonoBehaviour
 	/// </summary>
 	public virtual string RGBToHex(Color color)
 	{
-		float num = Mathf.Round(color.r * 255f);
-		checked
-		{
-			string text = this.GetHex((int)Mathf.Floor(num / 16f));
-			string text2 = this.GetHex((int)Mathf.Round(num % 16f));
-			float num2 = Mathf.Round(color.g * 255f);
-			checked
-			{
-				string text3 = this.GetHex((int)Mathf.Floor(num2 / 16f));
-				string text4 = this.GetHex((int)Mathf.Round(num2 % 16f));
-				float num3 = Mathf.Round(color.b * 255f);
-				checked
-				{
-					string text5 = this.GetHex((int)Mathf.Floor(num3 / 16f));
-					string text6 = this.GetHex((int)Mathf.Round(num3 % 16f));
-					return text + text2 + text3 + text4 + text5 + text6;
-				}
-			}
-		}
+		float r = Mathf.Round(color.r * 255f);
+		string rHigh = this.GetHex((int)Mathf.Floor(r / 16f));
+		string rLow = this.GetHex((int)Mathf.Round(r % 16f));
+		float g = Mathf.Round(color.g * 255f);
+		string gHigh = this.GetHex((int)Mathf.Floor(g / 16f));
+		string gLow = this.GetHex((int)Mathf.Round(g % 16f));
+		float b = Mathf.Round(color.b * 255f);
+		string bHigh = this.GetHex((int)Mathf.Floor(b / 16f));
+		string bLow = this.GetHex((int)Mathf.Round(b % 16f));
+		return rHigh + rLow + gHigh + gLow + bHigh + bLow;
 	}
 }
