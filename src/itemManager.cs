@@ -56,7 +56,7 @@ public class itemManager : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		this.childScript = (manipulate)((MonoBehaviour)this).GetComponentInChildren(typeof(manipulate));
+		this.childScript = (manipulate)this.GetComponentInChildren(typeof(manipulate));
 		this.bannerEdges = this.GetComponentsInChildren<bannerEdge>();
 		this.connects = this.GetComponentsInChildren<connectNew>();
 	}
@@ -80,36 +80,20 @@ public class itemManager : MonoBehaviour
 	{
 		if (this.bannerEdges != null)
 		{
-			checked
+			for (int i = 0; i < this.bannerEdges.Length; i++)
 			{
-				int num = 0;
-				int num2 = this.bannerEdges.Length - 1;
-				checked
-				{
-					for (int i = num; i <= num2; i++)
-					{
-						Transform transform = ((Component)this.bannerEdges[i]).transform;
-						Transform transform2 = ((Component)obj.bannerEdges[i]).transform;
-						Vector3 position = transform.position;
-						Vector3 position2 = transform2.position;
-						Vector3 position3 = transform.position;
-						transform.position = position + (position2 - position3) * (transform2.localScale.z / transform.localScale.z) / 2f;
-						transform.localScale += new Vector3(0f, 0f, transform2.localScale.z);
-					}
-					int num3 = 0;
-					int num4 = obj.bannerEdges.Length - 1;
-					checked
-					{
-						for (int j = num3; j <= num4; j++)
-						{
-							((Behaviour)obj.bannerEdges[j]).enabled = false;
-						}
-						// obj's own edges are disabled and it shares this item's array from now
-						// on.
-						obj.bannerEdges = this.bannerEdges;
-					}
-				}
+				Transform edge = this.bannerEdges[i].transform;
+				Transform objEdge = obj.bannerEdges[i].transform;
+				edge.position = edge.position + (objEdge.position - edge.position) * (objEdge.localScale.z / edge.localScale.z) / 2f;
+				edge.localScale += new Vector3(0f, 0f, objEdge.localScale.z);
 			}
+			for (int j = 0; j < obj.bannerEdges.Length; j++)
+			{
+				obj.bannerEdges[j].enabled = false;
+			}
+			// obj's own edges are disabled and it shares this item's array from now
+			// on.
+			obj.bannerEdges = this.bannerEdges;
 		}
 	}
 
@@ -235,57 +219,33 @@ public class itemManager : MonoBehaviour
 			Bounds bounds = this.mainMesh.collider.bounds;
 			// The half-width is rounded up to whole grid units, e.g. gridUnit 0.5 and extents 1.2
 			// give 1.5.
-			float num = gridUnit * Mathf.Ceil(bounds.extents.x / gridUnit);
-			float num2 = builtupAreaSetup.currentBounds.min.x + num;
-			Vector3 position = this.transform.position;
-			float x = position.x;
-			Bounds drawingLimits = drawStand.drawingLimits;
+			float halfWidth = gridUnit * Mathf.Ceil(bounds.extents.x / gridUnit);
 			// The test uses drawingLimits, but an out-of-range item is placed against
 			// currentBounds.
-			if (!(x >= drawingLimits.min.x + bounds.extents.x))
+			Vector3 position = this.transform.position;
+			if (!(position.x >= drawStand.drawingLimits.min.x + bounds.extents.x))
 			{
-				Vector3 position2 = this.transform.position;
-				float x2 = num2;
-				position2.x = x2;
-				Vector3 vector = position2;
-				this.transform.position = vector;
+				position.x = builtupAreaSetup.currentBounds.min.x + halfWidth;
+				this.transform.position = position;
 			}
-			float num3 = builtupAreaSetup.currentBounds.max.x - num;
-			Vector3 position4 = this.transform.position;
-			float x3 = position4.x;
-			Bounds drawingLimits2 = drawStand.drawingLimits;
-			if (!(x3 <= drawingLimits2.max.x - bounds.extents.x))
+			position = this.transform.position;
+			if (!(position.x <= drawStand.drawingLimits.max.x - bounds.extents.x))
 			{
-				Vector3 position5 = this.transform.position;
-				float x4 = num3;
-				position5.x = x4;
-				Vector3 vector3 = position5;
-				this.transform.position = vector3;
+				position.x = builtupAreaSetup.currentBounds.max.x - halfWidth;
+				this.transform.position = position;
 			}
-			float num4 = gridUnit * Mathf.Ceil(bounds.extents.z / gridUnit);
-			float num5 = builtupAreaSetup.currentBounds.min.z + num4;
-			Vector3 position7 = this.transform.position;
-			float z = position7.z;
-			Bounds drawingLimits3 = drawStand.drawingLimits;
-			if (!(z >= drawingLimits3.min.z + bounds.extents.z))
+			float halfDepth = gridUnit * Mathf.Ceil(bounds.extents.z / gridUnit);
+			position = this.transform.position;
+			if (!(position.z >= drawStand.drawingLimits.min.z + bounds.extents.z))
 			{
-				Vector3 position8 = this.transform.position;
-				float z2 = num5;
-				position8.z = z2;
-				Vector3 vector5 = position8;
-				this.transform.position = vector5;
+				position.z = builtupAreaSetup.currentBounds.min.z + halfDepth;
+				this.transform.position = position;
 			}
-			float num6 = builtupAreaSetup.currentBounds.max.z - num4;
-			Vector3 position10 = this.transform.position;
-			float z3 = position10.z;
-			Bounds drawingLimits4 = drawStand.drawingLimits;
-			if (!(z3 <= drawingLimits4.max.z - bounds.extents.z))
+			position = this.transform.position;
+			if (!(position.z <= drawStand.drawingLimits.max.z - bounds.extents.z))
 			{
-				Vector3 position11 = this.transform.position;
-				float z4 = num6;
-				position11.z = z4;
-				Vector3 vector7 = position11;
-				this.transform.position = vector7;
+				position.z = builtupAreaSetup.currentBounds.max.z - halfDepth;
+				this.transform.position = position;
 			}
 			// Items whose name contains "rec" turn in 15 degree steps.
 			if (this.transform.name.IndexOf("rec") >= 0)
@@ -311,34 +271,22 @@ public class itemManager : MonoBehaviour
 			if (!this.childScript.colliding)
 			{
 				Vector3 position = this.transform.position;
-				Vector3 vector = position;
-				float x = this.startingPosition.x + this.translation_x;
-				vector.x = x;
-				Vector3 vector2 = vector;
-				this.transform.position = vector2;
-				Vector3 position3 = this.transform.position;
-				Vector3 vector4 = position3;
-				float z = this.startingPosition.z + this.translation_z;
-				vector4.z = z;
-				Vector3 vector5 = vector4;
-				this.transform.position = vector5;
+				position.x = this.startingPosition.x + this.translation_x;
+				this.transform.position = position;
+				position = this.transform.position;
+				position.z = this.startingPosition.z + this.translation_z;
+				this.transform.position = position;
 				this.old_translation_x = this.translation_x;
 				this.old_translation_z = this.translation_z;
 			}
 			else
 			{
-				Vector3 position5 = this.transform.position;
-				Vector3 vector7 = position5;
-				float x2 = this.startingPosition.x + this.old_translation_x;
-				vector7.x = x2;
-				Vector3 vector8 = vector7;
-				this.transform.position = vector8;
-				Vector3 position7 = this.transform.position;
-				Vector3 vector10 = position7;
-				float z2 = this.startingPosition.z + this.old_translation_z;
-				vector10.z = z2;
-				Vector3 vector11 = vector10;
-				this.transform.position = vector11;
+				Vector3 position = this.transform.position;
+				position.x = this.startingPosition.x + this.old_translation_x;
+				this.transform.position = position;
+				position = this.transform.position;
+				position.z = this.startingPosition.z + this.old_translation_z;
+				this.transform.position = position;
 			}
 		}
 	}
