@@ -19,36 +19,25 @@ public class dragCam : MonoBehaviour {
 		Camera mainCamera = FindCamera();
 		while (Input.GetMouseButton(2))
 		{
-			RaycastHit[] hits = null;
 			Ray mainRay = mainCamera.ScreenPointToRay(Input.mousePosition);
-			hits = Physics.RaycastAll(mainRay, 100f);
-			if (hits.Length != 0)
+			RaycastHit[] hits = Physics.RaycastAll(mainRay, 100f);
+			RaycastHit planeHits = new RaycastHit();
+			bool found = false;
+			foreach (RaycastHit item in hits)
 			{
-				RaycastHit planeHits = new RaycastHit();
+				if (item.transform.name == "DragPlane")
 				{
-					bool flags = true;
-					int i = 0;
-					RaycastHit[] tmp0 = hits;
-					int len4 = tmp0.Length;
-					while (i < len4)
-					{
-						RaycastHit item = tmp0[i];
-						if (item.transform.name == "DragPlane")
-						{
-							planeHits = item;
-							flags = false;
-							break;
-						}
-						i++;
-					}
-					if (!flags)
-					{
-						// Camera and Manager both shift by the gap between the grab point and the
-						// current hit, so the grabbed point stays under the cursor.
-						transform.position = transform.position + startingHit - planeHits.point;
-						Manager.transform.position = Manager.transform.position + startingHit - planeHits.point;
-					}
+					planeHits = item;
+					found = true;
+					break;
 				}
+			}
+			if (found)
+			{
+				// Camera and Manager both shift by the gap between the grab point and the
+				// current hit, so the grabbed point stays under the cursor.
+				transform.position = transform.position + startingHit - planeHits.point;
+				Manager.transform.position = Manager.transform.position + startingHit - planeHits.point;
 			}
 			yield return new WaitForEndOfFrame();
 		}
@@ -75,35 +64,24 @@ public class dragCam : MonoBehaviour {
 		// A drag starts only if the press ray meets an object named "DragPlane".
 		if (Input.GetMouseButtonDown(2))
 		{
-			RaycastHit[] hits = null;
 			Ray mainRay = mainCamera.ScreenPointToRay(Input.mousePosition);
-			hits = Physics.RaycastAll(mainRay, 100f);
-			if (hits.Length != 0)
+			RaycastHit[] hits = Physics.RaycastAll(mainRay, 100f);
+			RaycastHit planeHits = new RaycastHit();
+			bool found = false;
+			foreach (RaycastHit item in hits)
 			{
-				RaycastHit planeHits = new RaycastHit();
+				if (item.transform.name == "DragPlane")
 				{
-					bool flags = true;
-					int i = 0;
-					RaycastHit[] tmp1 = hits;
-					int len5 = tmp1.Length;
-					while (i < len5)
-					{
-						RaycastHit item = tmp1[i];
-						if (item.transform.name == "DragPlane")
-						{
-							planeHits = item;
-							flags = false;
-							break;
-						}
-						i++;
-					}
-					if (!flags)
-					{
-						// Started by name, so DragObject gets the hit point as its single
-						// argument.
-						StartCoroutine("DragObject", planeHits.point);
-					}
+					planeHits = item;
+					found = true;
+					break;
 				}
+			}
+			if (found)
+			{
+				// Started by name, so DragObject gets the hit point as its single
+				// argument.
+				StartCoroutine("DragObject", planeHits.point);
 			}
 		}
 	}
