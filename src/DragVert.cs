@@ -36,11 +36,7 @@ public class DragVert : MonoBehaviour
 
 	public void OnGUI()
 	{
-		Rect rect = new Rect(10f, 10f, 100f, 60f);
-		string text = sptr.y.ToString();
-		string str = "\n";
-		Vector3 mousePosition = Input.mousePosition;
-		GUI.Box(rect, text + str + mousePosition.x.ToString());
+		GUI.Box(new Rect(10f, 10f, 100f, 60f), sptr.y.ToString() + "\n" + Input.mousePosition.x.ToString());
 	}
 
 	public void OnMouseOver()
@@ -62,11 +58,8 @@ public class DragVert : MonoBehaviour
 	public void Update()
 	{
 		float z = Vector3.Distance(mainCamera.transform.position, transform.position);
-		Vector3 mousePosition = Input.mousePosition;
-		float x = mousePosition.x;
-		Vector3 mousePosition2 = Input.mousePosition;
 		// The z value sets how far from the camera the cursor is projected; here it is the
 		// object's straight-line distance.
-		sptr = mainCamera.ScreenToWorldPoint(new Vector3(x, mousePosition2.y, z));
+		sptr = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, z));
 	}
 }
