@@ -28,7 +28,7 @@ public class Cameraorbit : MonoBehaviour
     /// </summary>
     public static float ClampAngle(float angle, float min, float max)
     {
-        if (angle < -0xb4)
+        if (angle < -180f)
         {
             angle += 360f;
         }
