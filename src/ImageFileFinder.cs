@@ -97,7 +97,7 @@ public class ImageFileFinder : MonoBehaviour
 
 			// Every entry but the root gets a separator; the root gets one only on Windows.
 			if (i<pathList.Length-1 || windowsSystem)
-				filePath += string.Empty + pathChar;
+				filePath += pathChar;
 		}
 		selectedPath = -1;
 		// A name picked in the old folder is not in the new one; a name typed for saving is kept.
@@ -619,7 +619,7 @@ public class ImageFileFinder : MonoBehaviour
 				if (showVolumes && selectedFileNumber < numberOfVolumes)
 				{
 					if (!windowsSystem)
-						filePath = "/Volumes/" + dirList[selectedFileNumber] + string.Empty + pathChar;
+						filePath = "/Volumes/" + dirList[selectedFileNumber] + pathChar;
 					else
 						filePath = dirList[selectedFileNumber] + pathChar + pathChar;
 				}
@@ -684,7 +684,7 @@ public class ImageFileFinder : MonoBehaviour
 		// In the OSX editor one folder is cut from dataPath: "/x/y/z" becomes "/x/y/".
 		if (Application.platform == RuntimePlatform.OSXEditor)
 		{
-			filePath = filePath.Substring (0, filePath.LastIndexOf(pathChar)) + string.Empty + pathChar;
+			filePath = filePath.Substring (0, filePath.LastIndexOf(pathChar)) + pathChar;
 			// The key codes are stored as int and cast back in FileWindowKeys.
 			cmdKey1 = (int)KeyCode.LeftApple;
 			cmdKey2 = (int)KeyCode.RightApple;
@@ -695,7 +695,7 @@ public class ImageFileFinder : MonoBehaviour
 			filePath = filePath.Replace ("/", "\\");
 			// Backslashes replace slashes before the search, so LastIndexOf finds the Windows
 			// separator.
-			filePath = filePath.Substring (0, filePath.LastIndexOf(pathChar)) + string.Empty + pathChar;
+			filePath = filePath.Substring (0, filePath.LastIndexOf(pathChar)) + pathChar;
 			cmdKey1 = (int)KeyCode.LeftControl;
 			cmdKey2 = (int)KeyCode.RightControl;
 			// allow this mode
@@ -705,7 +705,7 @@ public class ImageFileFinder : MonoBehaviour
 		{
 			// In the OSX player two folders are cut: "/x/y/z" becomes "/x/".
 			filePath = filePath.Substring (0, filePath.LastIndexOf(pathChar));
-			filePath = filePath.Substring (0, filePath.LastIndexOf (pathChar)) + string.Empty + pathChar;
+			filePath = filePath.Substring (0, filePath.LastIndexOf (pathChar)) + pathChar;
 			cmdKey1 = (int)KeyCode.LeftApple;
 			cmdKey2 = (int)KeyCode.RightApple;
 		}
@@ -713,7 +713,7 @@ public class ImageFileFinder : MonoBehaviour
 		{
 			pathChar = '\\';
 			filePath = filePath.Replace ("/", "\\");
-			filePath = filePath.Substring (0, filePath.LastIndexOf(pathChar)) + string.Empty + pathChar;
+			filePath = filePath.Substring (0, filePath.LastIndexOf(pathChar)) + pathChar;
 			cmdKey1 = (int)KeyCode.LeftControl;
 			cmdKey2 = (int)KeyCode.RightControl;
 			// allow this mode
@@ -722,7 +722,7 @@ public class ImageFileFinder : MonoBehaviour
 		else if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 		{   
 			// Mobile builds start in persistentDataPath.
-			filePath = Application.persistentDataPath + string.Empty + pathChar;
+			filePath = Application.persistentDataPath + pathChar;
 		}
 		else // unsupported platform
 		{
@@ -744,7 +744,7 @@ public class ImageFileFinder : MonoBehaviour
 			filePath = filePath.Replace ("/", "\\");
 		// The separator is appended after the slash replacement, so a trailing slash counts.
 		if (!filePath.EndsWith (pathChar.ToString()))
-			filePath += string.Empty + pathChar;
+			filePath += pathChar;
 	}
 
 	/// <summary>
