@@ -185,7 +185,6 @@ public class drawStand : MonoBehaviour {
 				int index_b = combinedItemList.IndexOf(cc_b);
 				if (index_b >= 0){
 					itemCount_list[index_b]++;
-					int i3 = itemCount_list[index_b];
 				}
 				// Every length or arc adds 4 "screws_l" and 4 "nuts"; this relies on those names
 				// being in combinedItemList, otherwise IndexOf returns -1 and the indexer throws.
@@ -204,7 +203,7 @@ public class drawStand : MonoBehaviour {
 		// with names_string.
 		numbers_string = "";
 		for (int j = 0; j < total; j++) {
-			int stat_b = (int)itemCount_list[j];
+			int stat_b = itemCount_list[j];
 			numbers_string += stat_b.ToString();
 			if (j<total-1){
 				numbers_string+="\n\n";
@@ -242,19 +241,19 @@ public class drawStand : MonoBehaviour {
 		int len = sortedList.Count;
 		float diff = 0f;
 		float ndiff = 0f;
-		diff = Mathf.Abs(val-(float)sortedList[0]); 
+		diff = Mathf.Abs(val-sortedList[0]); 
 		int i;
 		for(i=1; i<len; i++){
-			ndiff = Mathf.Abs(val-(float)sortedList[i]);
+			ndiff = Mathf.Abs(val-sortedList[i]);
 			if (ndiff>=diff){
 				break;
 			}
 			diff = ndiff;
 		}
-		if (val==(float)sortedList[0]){
+		if (val==sortedList[0]){
 			return val;
 		} else {
-			return (ndiff<diff)?0f:(float)sortedList[i-1];
+			return (ndiff<diff)?0f:sortedList[i-1];
 		}
 	}
 	
@@ -320,7 +319,7 @@ public class drawStand : MonoBehaviour {
 		listAreaHeight = 20*clen;
 		for (int i = 0; i < clen; i++){
 			itemCount_list.Add(0);
-			names_string += (string)combinedItemNameList[i]+":";
+			names_string += combinedItemNameList[i]+":";
 			if (i<clen-1){
 				names_string += "\n\n";
 			}
@@ -392,10 +391,10 @@ public class drawStand : MonoBehaviour {
 	/// </summary>
 	public IEnumerator measure(Vector3 startHit){
 		while (measuring && sel_ind == 8){
-			RaycastHit shits544 = new RaycastHit();
-			if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out shits544)){
-				draw.drawLine(startHit, shits544.point);
-				measurement = (shits544.point - startHit)/5f;
+			RaycastHit hit = new RaycastHit();
+			if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out hit)){
+				draw.drawLine(startHit, hit.point);
+				measurement = (hit.point - startHit)/5f;
 			}
 			yield return new WaitForEndOfFrame();
 		}
@@ -830,7 +829,7 @@ public class drawStand : MonoBehaviour {
 			string[] names = names_string.Split(new string[]{"\n\n"}, System.StringSplitOptions.None);
 			int row = 0;
 			for( int i = 0; i < combinedItemList.Count; i++ ){
-				if ((int)itemCount_list[i]>0){
+				if (itemCount_list[i]>0){
 					GUI.Box(new Rect(2, row*20, 228, 20), names[i],"countlistlabels");
 
 					GUI.Box(new Rect(230, row*20, 41, 20), itemCount_list[i].ToString(),"countlistlabels");
@@ -966,7 +965,7 @@ public class drawStand : MonoBehaviour {
 		// The XML tag names must equal prefab names; each node's first child holds the position
 		// and its second child the rotation, as "x;y;z".
 		for( int i = 0; i<objectnames.Count; i++){
-			element = xmlDoc.GetElementsByTagName((string)objectnames[i]);
+			element = xmlDoc.GetElementsByTagName(objectnames[i]);
 			if (element.Count!=0){
 				foreach(XmlNode node in element){
 					XmlNodeList children = node.ChildNodes;
@@ -1017,7 +1016,7 @@ public class drawStand : MonoBehaviour {
 					// If both sizes collapse to the smallest step, depth is forced to the second
 					// length so the box never has zero size.
 					if ((Mathf.Abs(width)<0.15f+0.001f) && (Mathf.Abs(depth)<0.15f+0.001f)){
-						depth = (float)lengthSeries[1];
+						depth = lengthSeries[1];
 					}
 					
 					iie = pos1.x+width;
@@ -1064,8 +1063,8 @@ public class drawStand : MonoBehaviour {
 		string z1list = "z1list: ";
 		
 		for(int i = 0; i<llen; i++){
-			wtmp = pos1.x-(float)lengthSeries[llen-i-1];
-			ltmp = pos1.z-(float)lengthSeries[llen-i-1];
+			wtmp = pos1.x-lengthSeries[llen-i-1];
+			ltmp = pos1.z-lengthSeries[llen-i-1];
 			if (wtmp >= drawingLimits.min.x){
 				xList.Add(wtmp);
 				xlist+="; "+wtmp.ToString("0.000");
@@ -1080,8 +1079,8 @@ public class drawStand : MonoBehaviour {
 			}
 		}
 		for(int i = 0; i<llen; i++){
-			wtmp = pos1.x+(float)lengthSeries[i];
-			ltmp = pos1.z+(float)lengthSeries[i];
+			wtmp = pos1.x+lengthSeries[i];
+			ltmp = pos1.z+lengthSeries[i];
 			if (wtmp <= drawingLimits.max.x){
 				xList.Add(wtmp);
 				xlist+="; "+wtmp.ToString("0.000");
@@ -1159,7 +1158,7 @@ public class drawStand : MonoBehaviour {
 		}
 		numbers_string = "";
 		for(int i = 0; i < total; i++) {
-			int statement = (int)itemCount_list[i];
+			int statement = itemCount_list[i];
 			numbers_string += statement.ToString();
 			if (i<total-1){
 				numbers_string+="\n\n";
@@ -1197,7 +1196,7 @@ public class drawStand : MonoBehaviour {
 
 		Debug.Log((object)cs);
 		if (postNoteStart.Contains(cs)){
-			postNote = ((string)postNoteStart[ind])+(postNote.Substring(brk));
+			postNote = postNoteStart[ind]+(postNote.Substring(brk));
 		}
 	}
 
