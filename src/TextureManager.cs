@@ -115,9 +115,9 @@ public void toggleSelectionMode() {
 	idle=!idle;
 	i1++;
 	i1=i1%2;
-	for (int s31=0; s31<selectableObjects.Length; s31++)
+	for (int i=0; i<selectableObjects.Length; i++)
 		{
-		highlight hscript=selectableObjects[s31].GetComponent<highlight>();
+		highlight hscript=selectableObjects[i].GetComponent<highlight>();
 		if (idle&&hscript.selected) hscript.unhighlight();
 		hscript.enabled=!idle;
 		}
@@ -189,10 +189,10 @@ public void SaveEdits(){
 if (Preferences.Count>1) Debug.Log("SavePref; key = "+Preferences[0]+" val = "+Preferences[1]);
 // Stepping by two relies on the paired Adds in SetPreferences; a later duplicate key overwrites
 // the earlier value.
-for (int i3=0;i3<Preferences.Count;i3+=2)
+for (int i=0;i<Preferences.Count;i+=2)
 			{
-				string key=Preferences[i3];
-				string val=Preferences[i3+1];
+				string key=Preferences[i];
+				string val=Preferences[i+1];
 	PlayerPrefs.SetString(key,val);
 			}
 		PlayerPrefs.Save();
@@ -202,14 +202,14 @@ public IEnumerator GetPreferences(int lev) {
 Debug.Log("GetPref");
 string prefkey=null;
 string prefvalue=null;
-			for (int s312=0; s312<selectableObjects.Length; s312++)
+			for (int i=0; i<selectableObjects.Length; i++)
 			{	
-				if (selectableObjects[s312].renderer!=null){
-		Material[] Mats = selectableObjects[s312].renderer.materials;
+				if (selectableObjects[i].renderer!=null){
+		Material[] Mats = selectableObjects[i].renderer.materials;
 			int n = Mats.Length;
-			for (int i67=0; i67<n; i67++)
+			for (int slot=0; slot<n; slot++)
 				{
-	prefkey=lev+";"+selectableObjects[s312].name+";"+i67;
+	prefkey=lev+";"+selectableObjects[i].name+";"+slot;
 	if(PlayerPrefs.HasKey(prefkey))
 	{
 	prefvalue=PlayerPrefs.GetString(prefkey);
@@ -228,19 +228,19 @@ string prefvalue=null;
 		downloading=false;
 		if (newImgWWW.error==null)
 		{
-			Mats[i67].mainTexture=newImgWWW.texture;
-			Mats[i67].mainTextureScale = Vector2.one;
+			Mats[slot].mainTexture=newImgWWW.texture;
+			Mats[slot].mainTextureScale = Vector2.one;
 			}
 		
 		break;
 	case "1":
-	Debug.Log(selectableObjects[s312].name+" floor "+prefvalues[1]);
+	Debug.Log(selectableObjects[i].name+" floor "+prefvalues[1]);
 		// The stored index is parsed without range checks; the palette must still hold that many
 		// entries.
-		Mats[i67].mainTexture=floorpalette[int.Parse(prefvalues[1])];
+		Mats[slot].mainTexture=floorpalette[int.Parse(prefvalues[1])];
 		break;
 	case "2":
-		Mats[i67].mainTexture=wallpalette[int.Parse(prefvalues[1])];
+		Mats[slot].mainTexture=wallpalette[int.Parse(prefvalues[1])];
 			break;
 	}
 	}
@@ -257,9 +257,9 @@ public IEnumerator init() {
 		ifl=true;
 		yield return StartCoroutine(GetPreferences(Application.loadedLevel));
 	}
-	for (int s31=0; s31<selectableObjects.Length; s31++)
+	for (int i=0; i<selectableObjects.Length; i++)
 			{	
-			 highlight hscript=selectableObjects[s31].GetComponent<highlight>();
+			 highlight hscript=selectableObjects[i].GetComponent<highlight>();
 			 	hscript.assortTextures();	
 			} ifl=false;
 }
@@ -316,10 +316,10 @@ rotator_script=GameObject.Find("rotator").GetComponent<ObjectRotator>();
 	selectableObjects=GameObject.FindGameObjectsWithTag("graphic").Concat(selectableObjects).ToArray();
 	selectableObjects=GameObject.FindGameObjectsWithTag("wrapped").Concat(selectableObjects).ToArray();
 	if (selectableObjects.Length>0) Debug.Log("selectableObjects"+selectableObjects[0].name);
-		for (int s31=0; s31<selectableObjects.Length; s31++)
+		for (int i=0; i<selectableObjects.Length; i++)
 			{	 
-			 selectableObjects[s31].AddComponent<highlight>();
-			highlight hscript=selectableObjects[s31].GetComponent<highlight>();
+			 selectableObjects[i].AddComponent<highlight>();
+			highlight hscript=selectableObjects[i].GetComponent<highlight>();
 			 hscript.enabled=false;
 			 hscript.highlightColor=highlightColor;
 			 hscript.highlightShader=highlightShader;
