@@ -255,19 +255,19 @@ public class bannerScript : MonoBehaviour {
 	/// </summary>
 	IEnumerator OpenFile(string customfilepath){
 	
-			var scustomImgWWWs502 = new WWW("file://" + customfilepath);			
-			yield return scustomImgWWWs502;
+			var customImgWWW = new WWW("file://" + customfilepath);			
+			yield return customImgWWW;
 				
 			if (texInd == 0){
 				texturePath = customfilepath;
-				renderer.material.mainTexture = scustomImgWWWs502.texture;
+				renderer.material.mainTexture = customImgWWW.texture;
 				renderer.material.mainTextureScale = Vector2.one;
 			}
 			
 			if (texInd == 1){
 			
 				backsideTexturePath = customfilepath;
-				backSide.renderer.material.mainTexture = scustomImgWWWs502.texture;
+				backSide.renderer.material.mainTexture = customImgWWW.texture;
 				backSide.renderer.material.mainTextureScale = Vector2.one;
 		
 			}
@@ -281,13 +281,13 @@ public class bannerScript : MonoBehaviour {
 	/// </summary>
 	public IEnumerator setTexture(string customfilepath, int ind){
 	
-			var scustomImgWWWs508 = new WWW("file://" + customfilepath);			
-			yield return scustomImgWWWs508;
+			var customImgWWW = new WWW("file://" + customfilepath);			
+			yield return customImgWWW;
 
 			if (ind == 0){
 				
 				texturePath = customfilepath;
-				renderer.material.mainTexture = scustomImgWWWs508.texture;
+				renderer.material.mainTexture = customImgWWW.texture;
 				renderer.material.mainTextureScale = Vector2.one;
 
 			}
@@ -295,7 +295,7 @@ public class bannerScript : MonoBehaviour {
 			if (ind == 1){
 			
 				backsideTexturePath = customfilepath;
-				backSide.renderer.material.mainTexture = scustomImgWWWs508.texture;
+				backSide.renderer.material.mainTexture = customImgWWW.texture;
 				backSide.renderer.material.mainTextureScale = Vector2.one;
 		
 			}
