@@ -142,7 +142,7 @@ public class itemManager : MonoBehaviour
 	/// </summary>
 	public virtual void startRotation()
 	{
-		this.transform.Rotate(this.transform.up, (float)this.angleIncr, Space.World);
+		this.transform.Rotate(this.transform.up, this.angleIncr, Space.World);
 	}
 
 	public virtual void startTranslation()
@@ -192,7 +192,7 @@ public class itemManager : MonoBehaviour
 			}
 			// Snaps the absolute yaw to the step. For example, a start of 0 with a 50 degree swing
 			// gives 90 with step 90, or 45 with step 15.
-			this.endingAngle = (float)this.angleIncr * Mathf.Round((this.startingAngle + euler) / (float)this.angleIncr);
+			this.endingAngle = this.angleIncr * Mathf.Round((this.startingAngle + euler) / this.angleIncr);
 			Quaternion rotation = this.transform.rotation;
 			Vector3 eulerAngles = rotation.eulerAngles;
 			// Yaw is first reset to the last snapped value and then turned by the difference, so
