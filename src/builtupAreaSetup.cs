@@ -27,20 +27,14 @@ public class builtupAreaSetup : MonoBehaviour {
 	/// instance.
 	/// </summary>
 	public void  activate (){
-		{
-			IEnumerator iterator = sides.GetEnumerator();
-			while(iterator.MoveNext()){
-				GameObject item = (GameObject)iterator.Current;
-				float val = 1;
-				Color value = item.renderer.material.color;
-				value.a = val;
-				item.renderer.material.color = value;
-			}
+		foreach (GameObject item in sides){
+			Color value = item.renderer.material.color;
+			value.a = 1;
+			item.renderer.material.color = value;
 		}
 	}
 	
 	public void  Awake (){
-		Camera mainCamera = (Camera)FindObjectOfType(typeof(Camera));
 		setScale ();
 	}
 	
@@ -48,15 +42,10 @@ public class builtupAreaSetup : MonoBehaviour {
 	/// Shows the sides half transparent (alpha 0.5).
 	/// </summary>
 	public void  deactivate (){
-		{
-			IEnumerator iterator = sides.GetEnumerator();
-			while(iterator.MoveNext()){
-				GameObject item = (GameObject)iterator.Current;
-				float val = 0.5f;
-				Color value = item.renderer.material.color;
-				value.a = val;
-				item.renderer.material.color = value;
-			}
+		foreach (GameObject item in sides){
+			Color value = item.renderer.material.color;
+			value.a = 0.5f;
+			item.renderer.material.color = value;
 		}
 	}
 	
