@@ -128,15 +128,14 @@ public class buildOnPlane : MonoBehaviour {
 
 	void OnGUI() {
 		
-		// sw holds the screen height and sh the width; the layout below uses them that way.
-		int sw = Screen.height;
-		int sh = Screen.width;
+		int sh = Screen.height;
+		int sw = Screen.width;
 		GUI.skin = skin1;
-		GUI.Box(new Rect(sh-66,80,36,80*2+42), names_string);
-		GUI.Box(new Rect(sh-30,80,30,80*2+42), numbers_string);
+		GUI.Box(new Rect(sw-66,80,36,80*2+42), names_string);
+		GUI.Box(new Rect(sw-30,80,30,80*2+42), numbers_string);
 		
 		if (collisionError){
-			UnityEngine.GUI.Box(new Rect( sh/2-100 , sw/2-47 ,200 ,94 ), 
+			UnityEngine.GUI.Box(new Rect( sw/2-100 , sh/2-47 ,200 ,94 ), 
 											new GUIContent("Elements can not intersect", warningTexture), "box2"
 											);		
 		}
@@ -144,8 +143,8 @@ public class buildOnPlane : MonoBehaviour {
 		
 		if (displayLib){
 			// The library strip is 80 pixels per prefab plus one, clamped to the screen width.
-			Rect scrollViewRect = new Rect(0,sw-66, Mathf.Clamp(80*(np+1),0,sh),66);
-			int tempo = sel_ind_main;
+			Rect scrollViewRect = new Rect(0,sh-66, Mathf.Clamp(80*(np+1),0,sw),66);
+			int previousSelection = sel_ind_main;
 			scrollViewVector = GUI.BeginScrollView (scrollViewRect, scrollViewVector, new Rect(0, 0, 764, 50));
 				sel_ind_main = GUI.SelectionGrid (new Rect(0,0,400,50), sel_ind_main, prefabSelector, 5);
 				if (Input.GetKeyDown(KeyCode.Escape)){
@@ -166,7 +165,7 @@ public class buildOnPlane : MonoBehaviour {
 				// Clicking the already selected button clears the selection and hands the camera
 				// back; picking another cell leaves delete mode and locks the camera.
 				if (GUI.changed) {
-					if (sel_ind_main == tempo){
+					if (sel_ind_main == previousSelection){
 						sel_ind_main = -1;
 						deactivateConnectors();
 						dragCamera.enabled = true;
@@ -189,7 +188,7 @@ public class buildOnPlane : MonoBehaviour {
 				
 			GUI.EndScrollView();
 			if (sel_ind_main != -1)
-				GUI.DrawTexture(new Rect (Input.mousePosition.x,sw-Input.mousePosition.y,80,60),itemsGuiTextures[sel_ind_main]);
+				GUI.DrawTexture(new Rect (Input.mousePosition.x,sh-Input.mousePosition.y,80,60),itemsGuiTextures[sel_ind_main]);
 		}
 	}
 	
