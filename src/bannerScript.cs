@@ -56,9 +56,7 @@ public class bannerScript : MonoBehaviour {
 			
 			if (registered){
 				if (deleteMode){
-						string[] av = null;
-						av = new string[]{listName};
-						dS.removeFromList(av);		
+						dS.removeFromList(new string[]{listName});		
 						notifyParents();
 						// Destroys the parent object, so the frame holding both sides goes, not
 						// just this face.
@@ -203,9 +201,7 @@ public class bannerScript : MonoBehaviour {
 			
 			if (registered && !dragMode){
 				if (deleteMode){
-						string[] av = null;
-						av = new string[]{listName};
-						dS.removeFromList(av);
+						dS.removeFromList(new string[]{listName});
 						notifyParents();
 						Destroy(gameObject.transform.parent.gameObject);
 				}
