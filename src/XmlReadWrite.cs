@@ -139,20 +139,20 @@ public class XmlReadWrite : MonoBehaviour
             Debug.Log("areaMin_str" + areaMin_str);
             String[] areaMax_str = buldupArea.ChildNodes[1].InnerText.Split(';');
             Debug.Log("areaMax_str" + areaMax_str);
-            Vector3 areaCenter = new Vector3((float)(UnityBuiltins.parseFloat(areaMin_str[0])), (float)(UnityBuiltins.parseFloat(areaMin_str[1])), (float)(UnityBuiltins.parseFloat(areaMin_str[2])));
-            Vector3 areaSize = new Vector3((float)(UnityBuiltins.parseFloat(areaMax_str[0])), (float)(UnityBuiltins.parseFloat(areaMax_str[1])), (float)(UnityBuiltins.parseFloat(areaMax_str[2])));
+            Vector3 areaMin = new Vector3(UnityBuiltins.parseFloat(areaMin_str[0]), UnityBuiltins.parseFloat(areaMin_str[1]), UnityBuiltins.parseFloat(areaMin_str[2]));
+            Vector3 areaMax = new Vector3(UnityBuiltins.parseFloat(areaMax_str[0]), UnityBuiltins.parseFloat(areaMax_str[1]), UnityBuiltins.parseFloat(areaMax_str[2]));
             int bulupAreaChildNodesNr = buldupArea.ChildNodes.Count;
             float hmax = 0;
             // Files without a third child get a height limit of 8.
             if (bulupAreaChildNodesNr > 2)
             {
-                hmax = (float)(UnityBuiltins.parseFloat(buldupArea.ChildNodes[2].InnerText));
+                hmax = UnityBuiltins.parseFloat(buldupArea.ChildNodes[2].InnerText);
             }
             else
             {
                 hmax = 8;
             }
-            dS.setArea(areaSize.x - areaCenter.x, areaSize.z - areaCenter.z, hmax); //Выставляем габариты стенда
+            dS.setArea(areaMax.x - areaMin.x, areaMax.z - areaMin.z, hmax); //Выставляем габариты стенда
         }
 
         // Tag names are matched against prefab names by index, so prefabNames and prefabs must
@@ -166,9 +166,9 @@ public class XmlReadWrite : MonoBehaviour
                 {
                     XmlNodeList childNodesList = xmlNode.ChildNodes;
                     String[] coordinate_str = childNodesList[0].InnerText.Split(';');//Парсим координаты
-                    Vector3 coordinates = new Vector3((float)(UnityBuiltins.parseFloat(coordinate_str[0])), (float)(UnityBuiltins.parseFloat(coordinate_str[1])), (float)(UnityBuiltins.parseFloat(coordinate_str[2])));
+                    Vector3 coordinates = new Vector3(UnityBuiltins.parseFloat(coordinate_str[0]), UnityBuiltins.parseFloat(coordinate_str[1]), UnityBuiltins.parseFloat(coordinate_str[2]));
                     String[] rotation_str = childNodesList[1].InnerText.Split(';');
-                    Quaternion rotation = Quaternion.Euler((float)(UnityBuiltins.parseFloat(rotation_str[0])), (float)(UnityBuiltins.parseFloat(rotation_str[1])), (float)(UnityBuiltins.parseFloat(rotation_str[2])));
+                    Quaternion rotation = Quaternion.Euler(UnityBuiltins.parseFloat(rotation_str[0]), UnityBuiltins.parseFloat(rotation_str[1]), UnityBuiltins.parseFloat(rotation_str[2]));
 
                     // Unity appends "(Clone)" to instantiated names. It is stripped so the name
                     // matches prefabNames again on the next save.
@@ -196,8 +196,8 @@ public class XmlReadWrite : MonoBehaviour
                             String[] coordinates_child = borderItemData.ChildNodes[0].InnerText.Split(';');//Парсим координаты
                             Debug.Log(borderItemData.ChildNodes[0].InnerText);
                             String[] rotation_child = borderItemData.ChildNodes[1].InnerText.Split(';');
-                            Vector3 childCoordinates = new Vector3((float)(UnityBuiltins.parseFloat(coordinates_child[0])), (float)(UnityBuiltins.parseFloat(coordinates_child[1])), (float)(UnityBuiltins.parseFloat(coordinates_child[2])));
-                            Quaternion childRotation = Quaternion.Euler((float)(UnityBuiltins.parseFloat(rotation_child[0])), (float)(UnityBuiltins.parseFloat(rotation_child[1])), (float)(UnityBuiltins.parseFloat(rotation_child[2])));
+                            Vector3 childCoordinates = new Vector3(UnityBuiltins.parseFloat(coordinates_child[0]), UnityBuiltins.parseFloat(coordinates_child[1]), UnityBuiltins.parseFloat(coordinates_child[2]));
+                            Quaternion childRotation = Quaternion.Euler(UnityBuiltins.parseFloat(rotation_child[0]), UnityBuiltins.parseFloat(rotation_child[1]), UnityBuiltins.parseFloat(rotation_child[2]));
                             // Only banners are rebuilt from edge data. Other names are read and
                             // then ignored.
                             if (borderObjectName.Substring(0, 4) == "Bann")
@@ -210,8 +210,8 @@ public class XmlReadWrite : MonoBehaviour
                                 // The size is stored divided by 5, so multiplying by 5 gives world
                                 // units, e.g. 0.400 becomes 2. The first number is the depth and
                                 // the second the width.
-                                float depth_child = (float)(UnityBuiltins.parseFloat(bannerSize_str.Split('x')[0])) * 5;
-                                float width_child = (float)(UnityBuiltins.parseFloat(bannerSize_str.Split('x')[1])) * 5;
+                                float depth_child = UnityBuiltins.parseFloat(bannerSize_str.Split('x')[0]) * 5;
+                                float width_child = UnityBuiltins.parseFloat(bannerSize_str.Split('x')[1]) * 5;
                                 // The inverse of the edge's and the part's scales cancels the
                                 // parent scaling, so the banner keeps its world size after
                                 // parenting.
@@ -302,8 +302,8 @@ public class XmlReadWrite : MonoBehaviour
     public void saveSpec(string path)
     {
         int extensionIndex = path.LastIndexOf('.');
-        string gitHolderPath = extensionIndex > path.LastIndexOfAny(new char[] { '/', '\\' }) ? path.Substring(0, extensionIndex) : path;
-        string filePath = gitHolderPath + "_partList.txt";
+        string basePath = extensionIndex > path.LastIndexOfAny(new char[] { '/', '\\' }) ? path.Substring(0, extensionIndex) : path;
+        string filePath = basePath + "_partList.txt";
 
         StreamWriter writer = new StreamWriter(filePath);
         Boo.Lang.List<string> list = dS.GetList();
@@ -336,8 +336,8 @@ public class XmlReadWrite : MonoBehaviour
         XmlElement hMax = xmlDoc.CreateElement("hmax");
         // Numbers are written with a decimal point whatever the player's culture, as the reader
         // parses them; it splits on ';'.
-        areaMin.InnerText = areaScript.currentBounds.min.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.min.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.min.z.ToString(".0000000", CultureInfo.InvariantCulture); ;
-        areaMax.InnerText = areaScript.currentBounds.max.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.max.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.max.z.ToString(".0000000", CultureInfo.InvariantCulture); ;
+        areaMin.InnerText = areaScript.currentBounds.min.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.min.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.min.z.ToString(".0000000", CultureInfo.InvariantCulture);
+        areaMax.InnerText = areaScript.currentBounds.max.x.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.max.y.ToString(".0000000", CultureInfo.InvariantCulture) + ";" + areaScript.currentBounds.max.z.ToString(".0000000", CultureInfo.InvariantCulture);
         hMax.InnerText = dS.hmax.ToString(".0000000", CultureInfo.InvariantCulture);
         buldupArea.AppendChild(areaMin);
         buldupArea.AppendChild(areaMax);
@@ -434,7 +434,6 @@ public class XmlReadWrite : MonoBehaviour
         {
             prefabNames.Add(prefab.name);
         }
-        params1 = new string[1];
         params1 = new string[] { ext };
     }
 }
