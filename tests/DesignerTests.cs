@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Shared base for the designer tests (also used by DesignerTests2.cs).
+// Shared base for the designer tests (also used by DesignerFileAndViewTests.cs).
 public abstract class Designer : Play
 {
 	// Intro done, size dialog OK'd with the default 5 x 5 x 5.

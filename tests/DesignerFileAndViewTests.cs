@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // The designer from banner pictures to quitting, and the rules it rests on, played through the example's designer program.
-public class DesignerTests2 : Designer
+public class DesignerFileAndViewTests : Designer
 {
 	const string Front = "standContainer/length4/bs1/Banner_0.600x1.034/front";
 
@@ -289,7 +289,7 @@ public class DesignerTests2 : Designer
 		Assert.False(Engine.Running);
 	}
 
-	// ---- the rules the jobs rest on ----
+	// ---- the rules the designer rests on ----
 
 	static string F(Vector3 v, float k) => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})",
 		Mathf.Round(v.x * k) / k + 0f, Mathf.Round(v.y * k) / k % 360 + 0f, Mathf.Round(v.z * k) / k + 0f);
