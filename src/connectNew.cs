@@ -182,10 +182,7 @@ public class connectNew : MonoBehaviour {
 			.GetInterception())
 		{
 			Destroy(ghost);
-			{
-				new WaitForEndOfFrame();
-				yield return new WaitForEndOfFrame();
-			}
+			yield return new WaitForEndOfFrame();
 		}
 		ghost = null;
 	}

@@ -18,7 +18,6 @@ public class connectorManager : MonoBehaviour {
 	{
 		while (true)
 		{
-			new WaitForEndOfFrame();
 			yield return new WaitForEndOfFrame();
 		}
 	}
