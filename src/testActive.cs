@@ -1,7 +1,6 @@
 // test toggle active
 
 using UnityEngine;
-// -- CLASS BEGIN --------
 public class testActive : MonoBehaviour
 {
 	public GameObject cube1;

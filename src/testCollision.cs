@@ -1,5 +1,4 @@
 using UnityEngine;
-// -- CLASS BEGIN --------
 public class testCollision : MonoBehaviour
 {
 	

@@ -2,7 +2,6 @@
 
 using UnityEngine;
 using System.Collections;
-// -- CLASS BEGIN --------
 public class translator : MonoBehaviour
 {
 	
