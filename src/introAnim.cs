@@ -51,13 +51,12 @@ public class introAnim : MonoBehaviour
 	{
 		((Cameraorbit)this.mc.GetComponent(typeof(Cameraorbit))).enabled = false;
 		this.vp.transform.LookAt(this.transform);
-		Quaternion rotation = this.vp.transform.rotation;
-		float y = rotation.eulerAngles.y;
-		Quaternion rotation2 = this.transform.rotation;
-		Vector3 eulerAngles = rotation2.eulerAngles;
+		float y = this.vp.transform.rotation.eulerAngles.y;
+		Quaternion rotation = this.transform.rotation;
+		Vector3 eulerAngles = rotation.eulerAngles;
 		eulerAngles.y = y;
-		rotation2.eulerAngles = eulerAngles;
-		this.transform.rotation = rotation2;
+		rotation.eulerAngles = eulerAngles;
+		this.transform.rotation = rotation;
 		this.mc.transform.position = this.vp.transform.position;
 		this.mc.transform.parent = this.transform;
 		this.mc.transform.LookAt(this.transform);
@@ -93,7 +92,7 @@ public class introAnim : MonoBehaviour
 		this.mc.transform.parent = null;
 		Cameraorbit cameraorbit = (Cameraorbit)this.mc.GetComponent(typeof(Cameraorbit));
 		cameraorbit.init();
-		((Cameraorbit)this.mc.GetComponent(typeof(Cameraorbit))).enabled = true;
+		cameraorbit.enabled = true;
 		if (this.mplane != null)
 		{
 			((builtupAreaSetup)this.mplane.GetComponent(typeof(builtupAreaSetup))).enabled = true;
