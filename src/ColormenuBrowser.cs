@@ -11,8 +11,8 @@ public class ColormenuBrowser : MonoBehaviour
 	object fpcContr;
 	object fpcMlook;
 	object mCMlook;
-	object sw;
-	object sh;
+	int sw;
+	int sh;
 	int n;
 	float offset = 0.0f;
 	bool enable1 = false;
@@ -32,12 +32,12 @@ public class ColormenuBrowser : MonoBehaviour
 	{
 		GUI.skin = skin1;
 		GUI.depth = 1;
-		if(GUI.Button(new UnityEngine.Rect((int)sw-80, 0, 60, 40), "�ciany"))
+		if(GUI.Button(new Rect(sw-80, 0, 60, 40), "�ciany"))
         {
 			print("You clicked the button!");
 		}
 
-		UnityEngine.Rect sView = new UnityEngine.Rect((int)sw-80, 40, 80, (int)sh-40);
+		UnityEngine.Rect sView = new Rect(sw-80, 40, 80, sh-40);
 
 		// One 40-pixel row per swatch. The list scrolls once 40*n exceeds the screen height minus
 		// 40.
@@ -58,8 +58,6 @@ public class ColormenuBrowser : MonoBehaviour
 	// Use this for initialization
 	public void Start ()
 	{
-		// The width and height are kept as boxed ints, because OnGUI unboxes them with an (int)
-		// cast.
 		sw = Screen.width;
 		sh = Screen.height;
 		mat1 = renderer.materials;
