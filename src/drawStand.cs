@@ -433,7 +433,7 @@ public class drawStand : MonoBehaviour {
 			if (eachchild.name.Length>=4){
 				if (eachchild.name.Substring(0, 4) == "Foot"){
 					Debug.Log("R "+eachchild.name);
-					Bounds rb = (eachchild as Transform).gameObject.renderer.bounds;
+					Bounds rb = eachchild.gameObject.renderer.bounds;
 					Vector3 min = rb.min;
 					Vector3 max = rb.max;
 					if (areaBounds.Contains(min) && areaBounds.Contains(max)){
@@ -1109,7 +1109,7 @@ public class drawStand : MonoBehaviour {
 		foreach(Transform eachchild in all){
 			if (eachchild.name.Length>=4){
 				if (eachchild.name.Substring(0, 4) == "Foot"){
-					Bounds rb = (eachchild as Transform).gameObject.renderer.bounds;
+					Bounds rb = eachchild.gameObject.renderer.bounds;
 					b.Encapsulate(rb.min);
 					b.Encapsulate(rb.max);
 				}

@@ -29,7 +29,7 @@ public void shot() {
 	// back to the screen.
 	cam.targetTexture = rt;
 	cam.Render();
-	Texture2D image =null;	image = new Texture2D((int)w,(int)h, TextureFormat.RGB24, false);
+	Texture2D image = new Texture2D((int)w,(int)h, TextureFormat.RGB24, false);
 	// ReadPixels copies from the active render texture, so it must be set first and cleared
 	// afterwards.
 	RenderTexture.active = rt;
