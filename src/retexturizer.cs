@@ -120,17 +120,17 @@ public class retexturizer : MonoBehaviour {
 	public IEnumerator takeData(string datastr) {
 		// The reply is split at "?" and the part after the first one is the file name; a reply
 		// with no "?" throws.
-		string[] sdatastrs=datastr.Split("?"[0]);
-		string simgNames=sdatastrs[1]; // дополнительно оставляем имя изображения
+		string[] replyParts=datastr.Split("?"[0]);
+		string imgName=replyParts[1]; // дополнительно оставляем имя изображения
 		this.renderer.materials[1].mainTexture=loadingTexture;
-		loadedImgName=simgNames;
+		loadedImgName=imgName;
 		
 		// Replies that arrive without an open request only show the loading texture.
 		if (requestInProgress){
-			string sadps=Application.dataPath;
+			string adp=Application.dataPath;
 			// Временно www-путь из-за проблемы с пересылом аргументов в js формате
-			string newImageUrls=sadps+"/user_textures/upload/"+simgNames;
-			newImgWWW=new WWW(newImageUrls);
+			string newImageUrl=adp+"/user_textures/upload/"+imgName;
+			newImgWWW=new WWW(newImageUrl);
 			downloading=true;
 			// The loading texture scrolls while the download runs and stops once it ends.
 			texScrollSpeed=-0.3f;
@@ -141,12 +141,12 @@ public class retexturizer : MonoBehaviour {
 			// Read once: each read of a download's texture makes a new texture.
 			Texture2D newTex=newImgWWW.texture;
 			newImgWWW.Dispose();
-			float ths=newTex.height;
-			float tws=newTex.width;
+			float th=newTex.height;
+			float tw=newTex.width;
 			// Same square-root scaling as in rescaleTest, which keeps the mesh area fixed while
 			// matching the image aspect.
-			imgratio.x=Mathf.Sqrt(tws/ths);
-			imgratio.y=Mathf.Sqrt(ths/tws);
+			imgratio.x=Mathf.Sqrt(tw/th);
+			imgratio.y=Mathf.Sqrt(th/tw);
 			UnityRuntimeServices.Invoke(this.GetComponent("Bendmod2"), "meshscale", new object[]{imgratio}, typeof(MonoBehaviour));
 			this.renderer.materials[1].mainTexture=newTex;
 			downloading=false;
