@@ -21,13 +21,13 @@ public class dragCam : MonoBehaviour {
 		{
 			Ray mainRay = mainCamera.ScreenPointToRay(Input.mousePosition);
 			RaycastHit[] hits = Physics.RaycastAll(mainRay, 100f);
-			RaycastHit planeHits = new RaycastHit();
+			RaycastHit planeHit = new RaycastHit();
 			bool found = false;
 			foreach (RaycastHit item in hits)
 			{
 				if (item.transform.name == "DragPlane")
 				{
-					planeHits = item;
+					planeHit = item;
 					found = true;
 					break;
 				}
@@ -36,8 +36,8 @@ public class dragCam : MonoBehaviour {
 			{
 				// Camera and Manager both shift by the gap between the grab point and the
 				// current hit, so the grabbed point stays under the cursor.
-				transform.position = transform.position + startingHit - planeHits.point;
-				Manager.transform.position = Manager.transform.position + startingHit - planeHits.point;
+				transform.position = transform.position + startingHit - planeHit.point;
+				Manager.transform.position = Manager.transform.position + startingHit - planeHit.point;
 			}
 			yield return new WaitForEndOfFrame();
 		}
@@ -66,13 +66,13 @@ public class dragCam : MonoBehaviour {
 		{
 			Ray mainRay = mainCamera.ScreenPointToRay(Input.mousePosition);
 			RaycastHit[] hits = Physics.RaycastAll(mainRay, 100f);
-			RaycastHit planeHits = new RaycastHit();
+			RaycastHit planeHit = new RaycastHit();
 			bool found = false;
 			foreach (RaycastHit item in hits)
 			{
 				if (item.transform.name == "DragPlane")
 				{
-					planeHits = item;
+					planeHit = item;
 					found = true;
 					break;
 				}
@@ -81,7 +81,7 @@ public class dragCam : MonoBehaviour {
 			{
 				// Started by name, so DragObject gets the hit point as its single
 				// argument.
-				StartCoroutine("DragObject", planeHits.point);
+				StartCoroutine("DragObject", planeHit.point);
 			}
 		}
 	}

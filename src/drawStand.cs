@@ -871,12 +871,12 @@ public class drawStand : MonoBehaviour {
 		if (GUIUtility.hotControl != 0) {
 			return;
 		}
-		RaycastHit chits = new RaycastHit();
-		if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out chits)){
+		RaycastHit hit = new RaycastHit();
+		if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out hit)){
 			// Points snap to a 0.15 grid and stay 0.075 (half a grid step) inside the drawing
 			// limits. Example: x = 1.23 snaps to 1.20.
-			float setXtoGrid = gridUnit * Mathf.Round((chits.point.x)/gridUnit);
-			float setZtoGrid = gridUnit * Mathf.Round((chits.point.z)/gridUnit);
+			float setXtoGrid = gridUnit * Mathf.Round((hit.point.x)/gridUnit);
+			float setZtoGrid = gridUnit * Mathf.Round((hit.point.z)/gridUnit);
 			setXtoGrid = Mathf.Clamp(setXtoGrid, drawingLimits.min.x+0.075f, drawingLimits.max.x-0.075f);
 			setZtoGrid = Mathf.Clamp(setZtoGrid, drawingLimits.min.z+0.075f, drawingLimits.max.z-0.075f);
 			Vector3 pos = new Vector3(setXtoGrid, 0, setZtoGrid);
@@ -889,18 +889,18 @@ public class drawStand : MonoBehaviour {
 						// Feet within 0.30 of the front or back edge are turned to follow that
 						// edge.
 						if (foot_ind==2){
-							if (chits.point.z<=drawingLimits.min.z+0.30f){
-								setXtoGrid = Mathf.Clamp(chits.point.x, drawingLimits.min.x+0.3f, drawingLimits.max.x-0.3f);
+							if (hit.point.z<=drawingLimits.min.z+0.30f){
+								setXtoGrid = Mathf.Clamp(hit.point.x, drawingLimits.min.x+0.3f, drawingLimits.max.x-0.3f);
 								orientation = Quaternion.Euler(new Vector3(90, 90, 0));
 							}
-							if (chits.point.z>=drawingLimits.max.z-0.30f){
-								setXtoGrid = Mathf.Clamp(chits.point.x, drawingLimits.min.x+0.3f, drawingLimits.max.x-0.3f);
+							if (hit.point.z>=drawingLimits.max.z-0.30f){
+								setXtoGrid = Mathf.Clamp(hit.point.x, drawingLimits.min.x+0.3f, drawingLimits.max.x-0.3f);
 								orientation = Quaternion.Euler(new Vector3(90, 90, 0));
 							}
 						} else if (foot_ind==1){
-							if (chits.point.z>=drawingLimits.max.z-0.30f){
+							if (hit.point.z>=drawingLimits.max.z-0.30f){
 								orientation = Quaternion.Euler(new Vector3(90, 90, 0));
-								if (chits.point.x>=drawingLimits.max.x-0.30f){
+								if (hit.point.x>=drawingLimits.max.x-0.30f){
 									orientation = Quaternion.Euler(new Vector3(90, -90, 0));
 								}
 							}
@@ -997,12 +997,12 @@ public class drawStand : MonoBehaviour {
 	/// </summary>
 	public void OnMouseOver(){
 		if (n<=1 && enabled && sel_setup!=-1){
-			RaycastHit chits = new RaycastHit();
-			if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out chits)){
+			RaycastHit hit = new RaycastHit();
+			if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out hit)){
 	
 				if (Input.GetMouseButtonUp(0) && n==0){
-					float ptx = Mathf.Clamp(chits.point.x, drawingLimits.min.x, drawingLimits.max.x);
-					float ptz = Mathf.Clamp(chits.point.z,drawingLimits.min.z, drawingLimits.max.z);
+					float ptx = Mathf.Clamp(hit.point.x, drawingLimits.min.x, drawingLimits.max.x);
+					float ptz = Mathf.Clamp(hit.point.z,drawingLimits.min.z, drawingLimits.max.z);
 					pos1 = new Vector3(gridUnit * Mathf.Round((ptx)/gridUnit), 0.0f, gridUnit * Mathf.Round((ptz)/gridUnit));
 					pos2ListStetup();
 					
@@ -1010,8 +1010,8 @@ public class drawStand : MonoBehaviour {
 				} else if (n == 1){
 					float iie = 0f;
 					float jje = 0f;
-					width = findClosestFromList(chits.point.x-pos1.x, lengthSeries,true);
-					depth = findClosestFromList(chits.point.z-pos1.z, lengthSeries,true);
+					width = findClosestFromList(hit.point.x-pos1.x, lengthSeries,true);
+					depth = findClosestFromList(hit.point.z-pos1.z, lengthSeries,true);
 					
 					// If both sizes collapse to the smallest step, depth is forced to the second
 					// length so the box never has zero size.
@@ -1331,10 +1331,10 @@ public class drawStand : MonoBehaviour {
 				} else {
 					measuring = true;
 					Debug.Log("mes1");
-					RaycastHit chits = new RaycastHit();
-					if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out chits)){
+					RaycastHit hit = new RaycastHit();
+					if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition),out hit)){
 						Debug.Log("mes2");
-						StartCoroutine("measure", chits.point);
+						StartCoroutine("measure", hit.point);
 						
 					}
 				}

@@ -33,16 +33,16 @@ public void Main()  {
 		}
 	public IEnumerator translateObject(Vector3 startHit) {
 
-		 Vector3 startPositions=transform.position;
+		 Vector3 startPosition=transform.position;
 		 while (Input.GetMouseButton(0)) {
-		 RaycastHit hits;
+		 RaycastHit hit;
 		 
 		 
-		 if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition), out hits)) {
+		 if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition), out hit)) {
 	 
  		
 		 // The offset from the first hit keeps the grab point under the cursor.
-		 var xPos=startPositions.x+hits.point.x-startHit.x;
+		 var xPos=startPosition.x+hit.point.x-startHit.x;
 
 		 // Keeps half of localScale inside the bounds. Bounds -2..2 with scale 1 give centres
 		 // -1.5..1.5.
@@ -51,15 +51,15 @@ public void Main()  {
 		position.x=xPosClamped;
 		transform.position=position;
 		 
-		 var zPos=startPositions.z+hits.point.z-startHit.z;
+		 var zPos=startPosition.z+hit.point.z-startHit.z;
 
 		 var zPosClamped=Mathf.Clamp(zPos,movingBounds.min.z+0.5f*transform.localScale.z,movingBounds.max.z-0.5f*transform.localScale.z);
 		position=transform.position;
 		position.z=zPosClamped;
 		transform.position=position;
          // Update uses this to move standContainer.
-         translation_x=transform.position.x-startPositions.x;
-         translation_z=transform.position.z-startPositions.z; 
+         translation_x=transform.position.x-startPosition.x;
+         translation_z=transform.position.z-startPosition.z; 
 	 
 	 }
 	 yield return null;
