@@ -1192,10 +1192,10 @@ public class drawStand : MonoBehaviour {
 			Debug.Log("return");
 			return;
 		}
-		string cs = (postNote.Substring(0, brk));
+		string firstLine = postNote.Substring(0, brk);
 
-		Debug.Log((object)cs);
-		if (postNoteStart.Contains(cs)){
+		Debug.Log(firstLine);
+		if (postNoteStart.Contains(firstLine)){
 			postNote = postNoteStart[ind]+(postNote.Substring(brk));
 		}
 	}
