@@ -491,14 +491,14 @@ public class drawStand : MonoBehaviour {
 		}
 
 
-		if (GUI.Button(new Rect(16, (float)boxheight-34, 169, 24), "",(GUIStyle)"logo")) {
+		if (GUI.Button(new Rect(16, boxheight-34, 169, 24), "","logo")) {
 			Application.OpenURL("http://www.dalvilia.com");
 		}
 	
 		// While a screenshot is being taken, the whole working UI is hidden so it stays out of the
 		// image; the parts list below is not hidden.
 		if (!makingScreenshot){
-			if (GUI.Button(new Rect((float)boxwidth-24, (float)(boxheight/2-49), 11, 98),"",(GUIStyle)"zalritec")) {
+			if (GUI.Button(new Rect(boxwidth-24, boxheight/2-49, 11, 98),"","zalritec")) {
 				Application.OpenURL("http://www.zalritec.ru");
 			}
 			GUI.Box(new Rect(boxwidth-135, boxheight-56, 121, 47), "","help");
@@ -520,22 +520,22 @@ public class drawStand : MonoBehaviour {
 			}
 			// Tools and parts menus appear only after the area size has been confirmed.
 			if (!setsizes){
-				GUI.Box(new Rect(Mathf.Floor((boxwidth - 385)/2), (float)boxheight-33, 385, 23), "", (GUIStyle)"workbot");
+				GUI.Box(new Rect(Mathf.Floor((boxwidth - 385)/2), boxheight-33, 385, 23), "", "workbot");
 
-				GUI.BeginGroup(new Rect(Mathf.Floor((boxwidth - 385)/2), (float)boxheight-33, 385, 23));
-					GUI.Label(new Rect(156,0,35,23), widthSliderValue.ToString("0.0")+"м", (GUIStyle)"worklabel");
-					GUI.Label(new Rect(250,0,35,23), depthSliderValue.ToString("0.0")+"м", (GUIStyle)"worklabel");
-					GUI.Label(new Rect(350,0,35,23), hmax.ToString("0.0")+"м", (GUIStyle)"worklabel");
+				GUI.BeginGroup(new Rect(Mathf.Floor((boxwidth - 385)/2), boxheight-33, 385, 23));
+					GUI.Label(new Rect(156,0,35,23), widthSliderValue.ToString("0.0")+"м", "worklabel");
+					GUI.Label(new Rect(250,0,35,23), depthSliderValue.ToString("0.0")+"м", "worklabel");
+					GUI.Label(new Rect(350,0,35,23), hmax.ToString("0.0")+"м", "worklabel");
 	            GUI.EndGroup();
 
 				GUI.BeginGroup(new Rect(77, 25, 56, 186));
 				GUI.DrawTexture(new Rect(0,0, toolsTexture.width, toolsTexture.height+43), toolsTexture);
-				if (GUI.Toggle(new Rect(7,7,42,43), sel_ind == 11, "", (GUIStyle)"btnarrow")){
+				if (GUI.Toggle(new Rect(7,7,42,43), sel_ind == 11, "", "btnarrow")){
 					sel_ind = 11;
 				} else if (sel_ind == 11) {
 					sel_ind = -1;
 				}
-				if (GUI.Toggle(new Rect(7,50,42,43),sel_ind == 13, "", (GUIStyle)"btnrotate")) {
+				if (GUI.Toggle(new Rect(7,50,42,43),sel_ind == 13, "", "btnrotate")) {
 					sel_ind = 13;
 				} else if (sel_ind == 13) {
 					sel_ind = -1;
@@ -547,7 +547,7 @@ public class drawStand : MonoBehaviour {
 				}
 
 				bool cutChange = cutBtn;
-				cutBtn = GUI.Toggle(new Rect(7,93,42,43), cutBtn, "", (GUIStyle)"btncut");
+				cutBtn = GUI.Toggle(new Rect(7,93,42,43), cutBtn, "", "btncut");
 				if (cutBtn != cutChange){
 					if (cutBtn){
 						sel_ind = 9;
@@ -555,7 +555,7 @@ public class drawStand : MonoBehaviour {
 						sel_ind = -1;
 					}
 				}
-				if (GUI.Toggle(new Rect(7,136,42,43), sel_ind == 8, "", (GUIStyle)"btnrule")) {
+				if (GUI.Toggle(new Rect(7,136,42,43), sel_ind == 8, "", "btnrule")) {
 					sel_ind = 8;
 				} else if (sel_ind == 8) {
 					sel_ind = -1;
@@ -670,7 +670,7 @@ public class drawStand : MonoBehaviour {
 				}
 			}
 
-			if (projectBtn = GUI.Toggle(new Rect(boxwidth-13-140, 15, 140, 40), projectBtn, "", (GUIStyle)"btnproject")) {
+			if (projectBtn = GUI.Toggle(new Rect(boxwidth-13-140, 15, 140, 40), projectBtn, "", "btnproject")) {
 				Rect baseh = new Rect(boxwidth-13-140, 15, 140, 160+79);
 				// The dropdown stays open only while the mouse is over the button and its menu;
 				// GUI y runs from the top, so the mouse y is flipped.
@@ -710,7 +710,7 @@ public class drawStand : MonoBehaviour {
 			}
 
 			if (newdoc){
-				Rect rect = new Rect((float)((boxwidth-460)/2), (float)((boxheight-113)/2), 460, 113);
+				Rect rect = new Rect((boxwidth-460)/2, (boxheight-113)/2, 460, 113);
 				GUI.Box(rect, "","newdoc");
 				GUI.BeginGroup(rect);
 				if (GUI.Button(new Rect(176, 57, 48, 28), "", "btnyes")) {
@@ -742,7 +742,7 @@ public class drawStand : MonoBehaviour {
 			}
 
 			if (setsizes){
-				Rect rect = new Rect((float)((boxwidth-435)/2), (float)((boxheight-136)/2), 435, 136);
+				Rect rect = new Rect((boxwidth-435)/2, (boxheight-136)/2, 435, 136);
 				GUI.Box(rect, "","workset");
 				GUI.BeginGroup(rect);
 				newWidthStr = GUI.TextField(new Rect(84f, 62f, 47f, 12f), newWidthStr, "worksetlabel");
@@ -811,7 +811,7 @@ public class drawStand : MonoBehaviour {
 		
 			if (measuring){
 				float m1 = -measurement.z;
-				GUI.Box(new Rect((float)((boxwidth - 400)/2), boxheight-70, 400, 30), "Дистанция: "+measurement.magnitude.ToString("0.00")+" м", "warning");
+				GUI.Box(new Rect((boxwidth - 400)/2, boxheight-70, 400, 30), "Дистанция: "+measurement.magnitude.ToString("0.00")+" м", "warning");
 			}
 		}
 

@@ -67,7 +67,7 @@ public void OnGUI() {
 		
 		  GUILayout.BeginHorizontal();
 		  GUILayout.FlexibleSpace();
-		  GUILayout.Box("Сохранено в папке\n"+imgPath+"\nс программой DALVILIA PRIZMA",(GUIStyle)"screenshot");
+		  GUILayout.Box("Сохранено в папке\n"+imgPath+"\nс программой DALVILIA PRIZMA","screenshot");
 		  GUILayout.FlexibleSpace();
 		  GUILayout.EndHorizontal();
 		  
