@@ -79,8 +79,8 @@ public class Cameraorbit : MonoBehaviour
                 // Lowest pitch that keeps the camera at or above viewerYmin. With target.y 1.8,
                 // viewerYmin 0.8 and distance 2 this is -30 degrees. The ratio must stay within
                 // -1..1 for Asin.
-                float num = -180f / 3.141593f * Mathf.Asin((this.target.position.y - this.viewerYmin) / this.distance);
-                this.y = ClampAngle(this.y, num, this.yMaxLimit);
+                float minPitch = -180f / 3.141593f * Mathf.Asin((this.target.position.y - this.viewerYmin) / this.distance);
+                this.y = ClampAngle(this.y, minPitch, this.yMaxLimit);
             }
             else
             {
