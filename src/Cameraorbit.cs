@@ -53,14 +53,14 @@ public class Cameraorbit : MonoBehaviour
     public void init()
     {
         this.ini = true;
-        this.distance = Vector3.Distance(this.target.transform.position, base.transform.position);
-        Vector3 eulerAngles = base.transform.eulerAngles;
+        this.distance = Vector3.Distance(this.target.transform.position, this.transform.position);
+        Vector3 eulerAngles = this.transform.eulerAngles;
         this.x = eulerAngles.y;
         this.y = eulerAngles.x;
         this.descending = false;
-        if (base.rigidbody != null)
+        if (this.rigidbody != null)
         {
-            base.rigidbody.freezeRotation = true;
+            this.rigidbody.freezeRotation = true;
         }
     }
 
@@ -97,8 +97,8 @@ public class Cameraorbit : MonoBehaviour
                 this.distance = Mathf.Clamp(this.distance - (Input.GetAxis("Mouse ScrollWheel") * (0.1f + (this.distance / 2f))), this.distanceMin, this.distanceMax);
             }
             Vector3 position = (rotation * new Vector3(0f, 0f, -this.distance)) + this.target.position;
-            base.transform.rotation = rotation;
-            base.transform.position = position;
+            this.transform.rotation = rotation;
+            this.transform.position = position;
         }
     }
 
@@ -111,10 +111,10 @@ public class Cameraorbit : MonoBehaviour
         // A nonzero distance set in the inspector is kept.
         if (this.distance == 0f)
         {
-            this.distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+            this.distance = Vector3.Distance(this.target.transform.position, this.transform.position);
         }
         float distance = this.distance;
-        this.yStart = base.transform.position.y;
+        this.yStart = this.transform.position.y;
         this.init();
         this.distance = distance;
     }

@@ -19,7 +19,7 @@ public class dragObject : MonoBehaviour
 
     public Camera FindCamera()
     {
-        return (base.camera == null) ? Camera.main : base.camera;
+        return (this.camera == null) ? Camera.main : this.camera;
     }
 
     public void Main()
@@ -37,11 +37,11 @@ public class dragObject : MonoBehaviour
             Camera camera = this.FindCamera();
             RaycastHit hitInfo = new RaycastHit();
             // Only a hit on this object within 100 units starts a drag.
-            if (Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hitInfo, 100f) && hitInfo.transform == base.transform)
+            if (Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hitInfo, 100f) && hitInfo.transform == this.transform)
             {
                 // The hit distance is passed so the coroutine keeps the object that far from the
                 // camera.
-                base.StartCoroutine("DragObject", hitInfo.distance);
+                this.StartCoroutine("DragObject", hitInfo.distance);
             }
         }
     }

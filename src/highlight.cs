@@ -186,7 +186,7 @@ public class highlight : MonoBehaviour
 					this.sb,
 					this.Materials[this.sb],
 					this.MatInd[this.sb],
-					base.name
+					this.name
 				};
 				// A late-bound call by method name. A missing method fails only at runtime.
 				// loadingTexture is shown on the material meanwhile.
@@ -249,7 +249,7 @@ public class highlight : MonoBehaviour
 			this.textureSelector[this.sb].image = palette[this.p_ind].image;
 			// The key is "level;object;materialSlot" and the value "mode;paletteIndex", e.g.
 			// "2;chair;1" with "1;4".
-			string key = Application.loadedLevel.ToString() + ";" + base.name + ";" + this.MatInd[this.sb].ToString();
+			string key = Application.loadedLevel.ToString() + ";" + this.name + ";" + this.MatInd[this.sb].ToString();
 			string value = this.mode.ToString() + ";" + this.p_ind.ToString();
 			Debug.Log(key);
 			object[] args = new object[]
@@ -269,7 +269,7 @@ public class highlight : MonoBehaviour
 	/// </summary>
 	public virtual System.Collections.IEnumerator init()
 	{
-		this.originalMaterials = base.renderer.materials;
+		this.originalMaterials = this.renderer.materials;
 		this.n = this.originalMaterials.Length;
 		this.unitaryTextureScale = new Vector2(1f, 1f);
 		yield return null;
@@ -298,7 +298,7 @@ public class highlight : MonoBehaviour
 		if (this.selected)
 		{
 			GUI.skin = this.skin1;
-			this.dragWindowRect = GUI.Window(1, this.dragWindowRect, this.DoMyWindow, this.textures_on[this.lang] + base.name);
+			this.dragWindowRect = GUI.Window(1, this.dragWindowRect, this.DoMyWindow, this.textures_on[this.lang] + this.name);
 			if (this.mode == 1 || this.mode == 2)
 			{
 				this.paletteRect = new Rect(this.dragWindowRect.xMax, this.dragWindowRect.y, 80f, this.dragWindowRect.height);
@@ -314,14 +314,14 @@ public class highlight : MonoBehaviour
 	/// </summary>
 	public virtual void OnMouseDown()
 	{
-		if (base.enabled && this.initialized)
+		if (this.enabled && this.initialized)
 		{
 			this.selected = !this.selected;
 			if (this.selected)
 			{
 				object[] args = new object[]
 				{
-					base.gameObject
+					this.gameObject
 				};
 				UnityRuntimeServices.Invoke(this.selectionManager, "select", args, typeof(MonoBehaviour));
 				// With several textures (or none) no index is chosen until one is picked in the list.
@@ -337,7 +337,7 @@ public class highlight : MonoBehaviour
 					this.sb,
 					this.Materials[this.sb],
 					this.MatInd[this.sb],
-					base.name
+					this.name
 				};
 				UnityRuntimeServices.Invoke(this.selectionManager, "getCustomTexture", args2, typeof(MonoBehaviour));
 				this.Materials[this.sb].mainTexture = this.loadingTexture;
